@@ -1,0 +1,365 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Oracle.DataAccess.Client;
+using Oracle.DataAccess.Types;
+using Chilkat;
+using System.Text.RegularExpressions;
+
+namespace Resources
+{
+    internal class TodoDataAccess
+    {   public string Message;
+        public string Value1;
+        public string Value2;
+        public string UserId;
+        public string DateText;
+        public DateTime QueryDate;
+        public string Value3;
+        public string Value4;
+        public OracleConnection Connection = new OracleConnection();
+        public OracleDataAdapter Adapter = new OracleDataAdapter();
+        /// <summary>
+        /// 根据条件查询界别从代办数据库获取数据
+        /// </summary>
+        /// <param name="queryType">查询条件：待办/已办/昨日情况/今日情况</param>
+        /// <param name="sector">工作界别:立法/司法</param>
+        public System.Data.DataTable QueryWorkItems(string queryType, string sector, string filter3, string filter4)
+        {   string sql = null;
+            try
+            {   if (Connection.State != System.Data.ConnectionState.Open)
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1);
+                    return null;
+                }
+                string where;
+                where = string.Empty;
+                if (string.IsNullOrEmpty(queryType) && string.IsNullOrEmpty(sector) && string.IsNullOrEmpty(filter3) && string.IsNullOrEmpty(filter4))
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1290161);
+                    if (Connection.State == System.Data.ConnectionState.Open)
+                    {   Connection.Close();
+                    }
+                    return null;
+                }
+                if (!string.IsNullOrEmpty(queryType))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290234) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(sector))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290303) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter3))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290372) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter4))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290425) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                System.Data.DataTable table;
+                table = new System.Data.DataTable();
+                sql = StringTable.c2956503370bf8d3921dce2754ad7d696(1290484);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290569);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290666);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290767);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290874);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290957);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291050);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291127);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291232);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291376);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291694);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292066);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292520);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292601);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292710);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292805);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292890);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293001);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293106);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293207);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(31866) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293322);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293454);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293602);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293711);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293828);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293962);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294087);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294221);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294371);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294496);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294626);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294770);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294869);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294976);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295103);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295226) + where;
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295362) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.c2956503370bf8d3921dce2754ad7d696(10832);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295431);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295490);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295549);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295626);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295703);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295764);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295831);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295884);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295965);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296060);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296087);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296330);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296455);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296580);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296703);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296778);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296851);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296970);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297393);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297506);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297583);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297680);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297769);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297862);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298038);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298190);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298340);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                if (!string.IsNullOrEmpty(queryType))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(sector))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter3))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296060);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296087);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296330);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296455);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296580);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296703);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296778);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296851);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296970);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298916);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299035);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299118);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299221);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299316);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299415);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298038);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298190);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298340);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                if (!string.IsNullOrEmpty(queryType))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(sector))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter3))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299520);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299541);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299632);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299782);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299907);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300030);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300184);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300344);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300463);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300558);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300651);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300720);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300801);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300926);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301051);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301195);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301359);
+                if (!string.IsNullOrEmpty(queryType))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(sector))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1301525) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter3))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                if (!string.IsNullOrEmpty(filter4))
+                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1301616) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                }
+                Adapter = new OracleDataAdapter(sql, Connection);
+                int filled = Adapter.Fill(table);
+                if (table.Rows.Count == 0)
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1301709);
+                    if (Connection.State == System.Data.ConnectionState.Open)
+                    {   Connection.Close();
+                    }
+                    return null;
+                }
+                else
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18530) + table.Rows.Count.ToString();
+                    if (Connection.State == System.Data.ConnectionState.Open)
+                    {   Connection.Close();
+                    }
+                    return table;
+                }
+            }
+            catch (System.Exception ex)
+            {   int lineNumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                    }
+                }
+                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                if (Connection.State == System.Data.ConnectionState.Open)
+                {   Connection.Close();
+                }
+                WriteErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, Message, UserId, sql);
+                return null;
+            }
+        }
+        /// <summary>
+        /// 界别代办已办昨日今日数据(点击时查询)
+        /// </summary>
+        /// <param name="condition">查询条件：待办/已办/昨日情况/今日情况</param>
+        /// <param name="sector">工作界别:立法/司法</param>
+        public System.Data.DataTable QueryByCategory(string condition, string sector)
+        {   string sql = null;
+            try
+            {   if (Connection.State != System.Data.ConnectionState.Open)
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1);
+                    return null;
+                }
+                System.Data.DataTable table;
+                table = new System.Data.DataTable();
+                sql = StringTable.c2956503370bf8d3921dce2754ad7d696(1301796);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301877);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301968);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302049);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302110);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302161) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302214) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.c2956503370bf8d3921dce2754ad7d696(10832);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302277) + EscapeSql(condition) + StringTable.c2956503370bf8d3921dce2754ad7d696(199289);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302328) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302381);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302404);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302475);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302552);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302629);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302702);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302858);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1303008) + EscapeSql(condition) + StringTable.c2956503370bf8d3921dce2754ad7d696(199289);
+                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1303079) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                Adapter = new OracleDataAdapter(sql, Connection);
+                int filled = Adapter.Fill(table);
+                if (table.Rows.Count == 0)
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1301709);
+                    if (Connection.State == System.Data.ConnectionState.Open)
+                    {   Connection.Close();
+                    }
+                    return null;
+                }
+                else
+                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18530) + table.Rows.Count.ToString();
+                    if (Connection.State == System.Data.ConnectionState.Open)
+                    {   Connection.Close();
+                    }
+                    return table;
+                }
+            }
+            catch (System.Exception ex)
+            {   int lineNumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                    }
+                }
+                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                if (Connection.State == System.Data.ConnectionState.Open)
+                {   Connection.Close();
+                }
+                WriteErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, Message, UserId, sql);
+                return null;
+            }
+        }
+        public void WriteErrorLog(string methodName, string stackTrace, string errorMessage, string userId, string sql)
+        {   System.IO.FileStream logStream = null;
+            System.IO.StreamWriter logWriter = null;
+            try
+            {   string baseDirectory = System.AppDomain.CurrentDomain.BaseDirectory.ToString();
+                if (!System.IO.Directory.Exists(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(439932)))
+                {   System.IO.Directory.CreateDirectory(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(439932));
+                }
+                System.IO.FileStream createStream = new FileStream(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(1303156), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+                System.IO.StreamWriter createWriter = new StreamWriter(createStream);
+                createWriter.Close();
+                createStream.Close();
+                string machineName = System.Environment.MachineName;
+                int processorCount = System.Environment.ProcessorCount;
+                string osVersion = System.Environment.OSVersion.ToString();
+                long workingSet = System.Environment.WorkingSet;
+                bool shutdownStarted = System.Environment.HasShutdownStarted;
+                string userName = System.Environment.UserName;
+                logStream = new FileStream(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(1303199), System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+                logWriter = new System.IO.StreamWriter(logStream);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440000));
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(1303244) + sql);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440215) + errorMessage);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440244) + methodName);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440273) + stackTrace);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440302) + machineName);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440331) + processorCount);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440360) + osVersion);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440389) + workingSet);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440418) + (shutdownStarted ? StringTable.c2956503370bf8d3921dce2754ad7d696(253779) : StringTable.c2956503370bf8d3921dce2754ad7d696(345720)));
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440447) + userName);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(441104) + System.DateTime.Now.ToString());
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(1303273) + Connection.State);
+                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(441133));
+                logWriter.Close();
+                logStream.Close();
+            }
+            catch (System.Exception ex)
+            {   int lineNumber = 0;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                    }
+                }
+                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                if (Connection.State == System.Data.ConnectionState.Open)
+                {   Connection.Close();
+                }
+                if (logWriter != null)
+                {   logWriter.Close();
+                }
+                if (logStream != null)
+                {   logStream.Close();
+                }
+            }
+        }
+        private static string EscapeSql(string value)
+        {   return value == null ? null : value.Replace("'", "''");
+        }
+    }
+}

@@ -1,0 +1,430 @@
+using System;
+using System.Linq;
+using System.Data;
+using Oracle.DataAccess.Client;
+using System.Data.OleDb;
+using Ldcommon;
+using Strings;
+
+namespace financialsummary
+{
+    public partial class finadetails
+    {
+         
+        public DataTable mulfinbalance(int tnDatasessionid, DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection,
+            string tcDbfalias, string tcBackend, string tcHavingfilter, int tnGreaterthanzero, string tcMainstring,
+            string tcSubstring, string tcProductfilter, string tcFirmfilter, ldclasslibrary loLdcommon)
+        {
+
+            string lcSqlstatement = string.Empty;
+            try
+            {
+                //Checking 64 or 32 bit server
+                if (Environment.Is64BitOperatingSystem)
+                {
+                    if (!Environment.Is64BitProcess)
+                    {
+                        loLdcommon.gcErrormessage = "Please use .NET 4.0 64bit version for 64bit OS";
+                        return null;
+                    }
+                }
+
+                if (loLdcommon.gcConn.State != ConnectionState.Open)
+                {
+                    loLdcommon.gcErrormessage = "Check DatabaseDetails\r\n at FinAppMobile\r\n brokerfeedetails of FinAppMobile";
+                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    {
+                        loLdcommon.gcConn.Close();
+                    }
+                    return null;
+                }
+
+                DataTable dtFinstmtdetails = new DataTable();
+                DataTable dt = new DataTable();
+
+                string lcFirmfil = string.Empty;
+                lcFirmfil = "select all distinct comp_code from oraddbd.finstdetreg where firmnumber=" + tcFirmfilter.Replace("'", "") + " ";
+
+                lcSqlstatement = string.Empty;
+                lcSqlstatement = StringTable.DecodeString(85913) + lcFirmfil;
+                 
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
+                loLdcommon.moDataadapter.Fill(dtFinstmtdetails);
+
+
+                if (dtFinstmtdetails.Rows.Count == 0)
+                {
+                    loLdcommon.gcErrormessage = "No records found2";
+                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    {
+                        loLdcommon.gcConn.Close();
+                    }
+                    return null;
+                }
+
+                lcFirmfil = string.Empty;
+                lcFirmfil = "select distinct firm_code from oraddbd.Addacnt where firmnumber=" + tcFirmfilter.Replace("'", "") + " ";
+
+                string lcPrdfil = string.Empty;
+                if (!string.IsNullOrWhiteSpace(tcProductfilter))
+                {
+                    lcPrdfil = " and prd_code in(" + tcProductfilter.Replace("'", "''") + ") ";
+                }
+
+                string str1 = "";
+                string str2 = "";
+
+                if (loLdcommon.gcBranchid.Substring(0, 1) == "H")
+                {
+                    if (loLdcommon.gcBranchid != "HGHO")
+                    {
+                        if (loLdcommon.gnSubho == 1)
+                        {
+                            int d = 0;
+                            str1 = StringTable.DecodeString(1418);
+                            for (d = 0; d <= loLdcommon.gaSubbranchho.Length - 1; d++)
+                            {
+                                str1 = str1 + "'" + loLdcommon.gaSubbranchho[d] + StringTable.DecodeString(1472);
+                                if (d + 1 <= loLdcommon.gaSubbranchho.Length - 1)
+                                {
+                                    if (loLdcommon.gaSubbranchho[d + 1].Trim() != string.Empty)
+                                    {
+                                        str1 += " ";
+                                    }
+                                    else
+                                    {
+                                        str1 += StringTable.DecodeString(1486);
+                                        break;
+                                    }
+                                }
+                            }
+
+                            if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 ||
+                                loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 ||
+                                loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
+                            {
+                                d = 0;
+                                str2 += StringTable.DecodeString(1418);
+                                for (d = 0; d <= loLdcommon.gaSubbranchcode.Length - 1; d++)
+                                {
+                                    if (loLdcommon.gnFamilyfilter == 1)
+                                    {
+                                        str2 = str2 + " family_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnSubFamilyfilter == 1)
+                                    {
+                                        str2 = str2 + " subfamily_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnDealerfilter == 1)
+                                    {
+                                        str2 = str2 + StringTable.DecodeString(1561) + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnCurDealerfilter == 1)
+                                    {
+                                        str2 = str2 + " curdealer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnCrossdealerfilter == 1)
+                                    {
+                                        str2 = str2 + StringTable.DecodeString(1561) + loLdcommon.gaSubbranchcode[d] + "' and curdealer_code = '" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnTeamleaderfilter == 1)
+                                    {
+                                        str2 = str2 + " teamleader_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else if (loLdcommon.gnIntroducerfilter == 1)
+                                    {
+                                        str2 = str2 + " introducer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    else
+                                    {
+                                        str2 = str2 + " relationship_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                    }
+                                    if (d + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
+                                    {
+                                        if (loLdcommon.gaSubbranchcode[d + 1].Trim() != string.Empty)
+                                        {
+                                            str2 += " ";
+                                        }
+                                        else
+                                        {
+                                            str2 += StringTable.DecodeString(1486);
+                                            break;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            str1 = " and janflr4 = '" + loLdcommon.gcBranchcode + StringTable.DecodeString(1472);
+                        }
+                    }
+
+                }
+                lcSqlstatement = string.Empty;
+                string lcFirmcode = string.Empty;
+                string lcCompcode = string.Empty;
+                int k = 0;
+                for (k = 0; k <= dtFinstmtdetails.Rows.Count - 1; k++)
+                {
+                    switch (k)
+                    {
+                        case 0:
+                            lcFirmcode += StringTable.DecodeString(86211);
+                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86232) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
+                            lcFirmcode += StringTable.DecodeString(86320);
+                            lcFirmcode += StringTable.DecodeString(86407);
+                            lcFirmcode += StringTable.DecodeString(86434);
+                            lcFirmcode += StringTable.DecodeString(86465);
+                            break;
+                        case 1:
+                            lcFirmcode += StringTable.DecodeString(86516);
+                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
+                            lcFirmcode += StringTable.DecodeString(86606);
+                            lcFirmcode += StringTable.DecodeString(63009);
+                            lcFirmcode += StringTable.DecodeString(86695);
+                            lcFirmcode += StringTable.DecodeString(86728);
+                            break;
+                        case 2:
+                            lcFirmcode += StringTable.DecodeString(86516);
+                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
+                            lcFirmcode += StringTable.DecodeString(86606);
+                            lcFirmcode += StringTable.DecodeString(63009);
+                            lcFirmcode += StringTable.DecodeString(86695);
+                            lcFirmcode += StringTable.DecodeString(86781);
+                            break;
+                        case 3:
+                            lcFirmcode += StringTable.DecodeString(86516);
+                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
+                            lcFirmcode += StringTable.DecodeString(86606);
+                            lcFirmcode += StringTable.DecodeString(63009);
+                            lcFirmcode += StringTable.DecodeString(86695);
+                            lcFirmcode += StringTable.DecodeString(86836);
+                            break;
+                    }
+
+                    if (k == 0)
+                    {
+                        lcCompcode = lcCompcode + StringTable.DecodeString(86891) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(1472);
+                    }
+                    if (k > 0)
+                    {
+                        lcCompcode = lcCompcode + StringTable.DecodeString(86934) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(1472);
+                    }
+                   
+                }
+               
+                lcCompcode = StringTable.DecodeString(86985) + lcCompcode + StringTable.DecodeString(87018);
+                lcCompcode += StringTable.DecodeString(87148);
+                if (k == 1)
+                {
+                    lcFirmcode += StringTable.DecodeString(87255);
+                }
+                else if (k == 2)
+                {
+                    lcFirmcode += StringTable.DecodeString(87382);
+                }
+                else if (k == 3)
+                {
+                    lcFirmcode += StringTable.DecodeString(87469);
+                }
+
+                switch (tnAngleselection)
+                {
+                    case 1:
+                        lcSqlstatement = StringTable.DecodeString(87514);
+                        lcSqlstatement += StringTable.DecodeString(87605);
+                        lcSqlstatement += StringTable.DecodeString(87692);
+                        lcSqlstatement += StringTable.DecodeString(87781);
+                        lcSqlstatement += StringTable.DecodeString(87868);
+                        lcSqlstatement += StringTable.DecodeString(87941);
+                        lcSqlstatement += StringTable.DecodeString(88016);
+                        lcSqlstatement += StringTable.DecodeString(88097);
+                        lcSqlstatement += StringTable.DecodeString(88180);
+                        lcSqlstatement += StringTable.DecodeString(88269);
+                        lcSqlstatement += StringTable.DecodeString(88372);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(88506);
+                        lcSqlstatement += StringTable.DecodeString(88593);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(88666);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(88715);
+                        lcSqlstatement += StringTable.DecodeString(88593);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(88802);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(88851);
+                        lcSqlstatement += StringTable.DecodeString(88938);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89011);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89060);
+                        lcSqlstatement += StringTable.DecodeString(88938);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89147);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89196);
+                        lcSqlstatement += StringTable.DecodeString(89285);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89360);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89411);
+                        lcSqlstatement += StringTable.DecodeString(89285);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89500);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89551);
+                        lcSqlstatement += StringTable.DecodeString(89640);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89715);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89766);
+                        lcSqlstatement += StringTable.DecodeString(89640);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(89855);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(89906);
+                        lcSqlstatement += StringTable.DecodeString(89993);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(90066);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(90115);
+                        lcSqlstatement += StringTable.DecodeString(89993);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(90202);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(90251);
+                        lcSqlstatement += StringTable.DecodeString(90342);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(90419);
+                        lcSqlstatement += StringTable.DecodeString(88483);
+                        lcSqlstatement += StringTable.DecodeString(90472);
+                        lcSqlstatement += StringTable.DecodeString(90342);
+                        lcSqlstatement += StringTable.DecodeString(63009);
+                        lcSqlstatement += StringTable.DecodeString(86695);
+                        lcSqlstatement += StringTable.DecodeString(90563);
+                        lcSqlstatement += StringTable.DecodeString(90614);
+                        lcSqlstatement += StringTable.DecodeString(90723);
+                        lcSqlstatement += StringTable.DecodeString(90812);
+                        lcSqlstatement += StringTable.DecodeString(90909);
+                        lcSqlstatement += StringTable.DecodeString(91004);
+                        lcSqlstatement += StringTable.DecodeString(91105);
+                        lcSqlstatement += StringTable.DecodeString(91192);
+                        lcSqlstatement += StringTable.DecodeString(91281);
+                        lcSqlstatement += StringTable.DecodeString(91378);
+                        lcSqlstatement += StringTable.DecodeString(91475);
+                        lcSqlstatement += StringTable.DecodeString(91580);
+                        lcSqlstatement += StringTable.DecodeString(91699);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(10832);
+                        lcSqlstatement += StringTable.DecodeString(91826);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(91893) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(91968);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(92003) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
+                        lcSqlstatement += StringTable.DecodeString(92115);
+                        lcSqlstatement += StringTable.DecodeString(54532);
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
+                        lcSqlstatement += StringTable.DecodeString(13742);
+                        lcSqlstatement += StringTable.DecodeString(92210);
+                        break;
+                    case 2:
+                        lcSqlstatement = StringTable.DecodeString(92297);
+                        lcSqlstatement += StringTable.DecodeString(92461);
+                        lcSqlstatement += StringTable.DecodeString(92536);
+                        lcSqlstatement += StringTable.DecodeString(92710);
+                        lcSqlstatement += StringTable.DecodeString(92884);
+                        lcSqlstatement += StringTable.DecodeString(93058);
+                        lcSqlstatement += StringTable.DecodeString(93232);
+                        lcSqlstatement += StringTable.DecodeString(93412);
+                        lcSqlstatement += StringTable.DecodeString(93592);
+                        lcSqlstatement += StringTable.DecodeString(93772);
+                        lcSqlstatement += StringTable.DecodeString(93952);
+                        lcSqlstatement += StringTable.DecodeString(94126);
+                        lcSqlstatement += StringTable.DecodeString(94300);
+                        lcSqlstatement += StringTable.DecodeString(94486);
+                        lcSqlstatement += StringTable.DecodeString(94670);
+                        lcSqlstatement += StringTable.DecodeString(94789);
+                        lcSqlstatement += StringTable.DecodeString(94951);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(95038);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(95200);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
+                        lcSqlstatement += StringTable.DecodeString(95243);
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + tcMainstring + tcSubstring;
+                        lcSqlstatement += StringTable.DecodeString(95397);
+                        lcSqlstatement += StringTable.DecodeString(95561);
+                        break;
+
+                    case 3:
+                        lcSqlstatement = StringTable.DecodeString(92297);
+                        lcSqlstatement += StringTable.DecodeString(92461);
+                        lcSqlstatement += StringTable.DecodeString(92536);
+                        lcSqlstatement += StringTable.DecodeString(92710);
+                        lcSqlstatement += StringTable.DecodeString(92884);
+                        lcSqlstatement += StringTable.DecodeString(93058);
+                        lcSqlstatement += StringTable.DecodeString(93232);
+                        lcSqlstatement += StringTable.DecodeString(93412);
+                        lcSqlstatement += StringTable.DecodeString(93592);
+                        lcSqlstatement += StringTable.DecodeString(93772);
+                        lcSqlstatement += StringTable.DecodeString(93952);
+                        lcSqlstatement += StringTable.DecodeString(94126);
+                        lcSqlstatement += StringTable.DecodeString(94300);
+                        lcSqlstatement += StringTable.DecodeString(94486);
+                        lcSqlstatement += StringTable.DecodeString(95721);
+                        lcSqlstatement += StringTable.DecodeString(95846);
+                        lcSqlstatement += StringTable.DecodeString(96020);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(96113);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(95200);
+                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
+                        lcSqlstatement += StringTable.DecodeString(95243);
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
+                        lcSqlstatement += StringTable.DecodeString(96222);
+                        lcSqlstatement += StringTable.DecodeString(96404);
+                        break;
+                }
+                
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
+                int lnRecbalance = loLdcommon.moDataadapter.Fill(dt);
+
+                loLdcommon.gcErrormessage = "Total Records Processed" + dt.Rows.Count.ToString();
+                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                {
+                    loLdcommon.gcConn.Close();
+                }
+                return dt;
+
+            }
+            catch (Exception ex)
+            {
+                string lcErrorline = string.Empty;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d+)"))
+                {
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Index > 0)
+                    {
+                        lcErrorline = ex.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Index + 6);
+                    }
+                }
+                loLdcommon.gcErrormessage = "Error Occurees:" + ex.Message + System.Environment.NewLine + "MethodName:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "," + lcErrorline;
+
+                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                {
+                    loLdcommon.gcConn.Close();
+                }
+                loLdcommon.WriteToErrorLog(StringTable.DecodeString(96576), ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber,
+                loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSqlstatement);
+
+                return null;
+            }
+
+        }
+    }
+}
