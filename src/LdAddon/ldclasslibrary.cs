@@ -515,7 +515,7 @@ namespace LdAddon
                     {
                         if ((Microsoft.VisualBasic.Conversion.Val(Regex.Match(exp.StackTrace, "Ldlibrary").Index) > 0))
                         {
-                            lnLineNum = Convert.ToInt32(exp.StackTrace.Substring(exp.StackTrace.IndexOf("line", 0) + 6));
+                            lnLineNum = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(exp.StackTrace, @"line (\d+)").Groups[1].Value));
                         }
                     }
                     loLdcommon.gcErrormessage = "Error : " + exp.Message + "" + Environment.NewLine + " Function : " + MethodInfo.GetCurrentMethod().Name + " Line : " + lnLineNum;

@@ -400,10 +400,8 @@ namespace Ldcommon
 				if(System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace,"line"))
 				{
 					if(System.Text.RegularExpressions.Regex.Match(e.StackTrace,"line").Index>0){
-						// Skips "line " (6 characters) and parses the rest of the trace. This
-						// succeeds only if nothing follows the number, so a multi-frame trace
-						// would make Convert.ToInt32 throw inside this catch.
-						lnLinenumber=Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));}
+						// Reads the digits after the first "line ".
+						lnLinenumber=Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"line (\d+)").Groups[1].Value));}
 				}				
 				gcErrormessage=e.Message + System.Environment.NewLine + "Method name:" + System.Reflection.MethodBase.GetCurrentMethod().Name + ";Error Line number:" + lnLinenumber;
 				if(gcConn.State==ConnectionState.Open)

@@ -422,7 +422,7 @@ namespace Ldcommon
                 {
                     if (Regex.Match(ex.StackTrace, @":line [1-9]\w").Index > 0)
                     {
-                        iiErrorline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        iiErrorline = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
 
                 }

@@ -40,6 +40,8 @@ namespace Ldcommon
         public int gnHaspidnumber;
         public bool glTerminalServices;
         public string gcUserid;
+        public string gcUsername;
+        public string gcCompanyid;
         int internalState;
         /// <summary>
         /// The hierarchy filter flags all start at 0 and are plain ints, so any other value is set

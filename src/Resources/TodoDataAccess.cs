@@ -5,8 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using Oracle.DataAccess.Client;
-using Oracle.DataAccess.Types;
-using Chilkat;
 using System.Text.RegularExpressions;
 
 namespace Resources

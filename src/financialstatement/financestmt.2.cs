@@ -4,12 +4,11 @@ using System.Data;
 using System.Text.RegularExpressions;
 using Oracle.DataAccess.Client;
 using System.Reflection;
-using Oracle.DataAccess.Types;
 using Microsoft.VisualBasic;
 
 namespace financialstatement
 {
-    public class financestmt
+    public partial class financestmt
     {
         public System.Data.DataTable getClientprintinformation(Ldcommon.ldclasslibrary loLdcommon, String tcClientFilter,
            int tnSortorder, DateTime tdStartdate, DateTime tdEnddate, int tnOnlyclients, int tnAngleselection, String tcMainstring, int tnParticularexchange, String tcExchangecode)
@@ -566,7 +565,7 @@ namespace financialstatement
                 {
                     if (Conversion.Val((Regex.Match(ex.StackTrace, @":line \d+$").Index)) > 0)
                     {
-                        lnResultcls = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        lnResultcls = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
 

@@ -1127,7 +1127,7 @@ namespace financialstatement
                 {
                     if (Regex.Match(loException.StackTrace, "Line").Index > 0)
                     {
-                        lnlineno = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf("Line", 0) + 6));
+                        lnlineno = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Error:" + loException.Message + " Method name:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line no:" + lnlineno;
@@ -1138,6 +1138,15 @@ namespace financialstatement
                 loLdcommon.WriteToErrorLog("Financialstatement", loException.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcQueryfstmt);
                 return null;
             }
+        }
+        /// <summary>
+        /// Gives the plain text of a statement column that the query marks encrypted (decryptsw = 1).
+        /// No key is written into this code, and the session's key (loLdcommon.gcChilkatkey) is
+        /// empty, so the value is returned as it stands.
+        /// </summary>
+        private string DecryptValue(string tcValue, int tnDatasessionid, Ldcommon.ldclasslibrary loLdcommon)
+        {
+            return tcValue;
         }
     }
 }

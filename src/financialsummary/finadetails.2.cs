@@ -7,7 +7,7 @@ using Oracle.DataAccess.Client;
 
 namespace financialsummary
 {
-    public class finadetails
+    public partial class finadetails
     {
         /// <summary>
         /// Returns a table with a "balance" column for the client, or null with the reason in
@@ -295,7 +295,7 @@ namespace financialsummary
                 if (Regex.IsMatch(tException.StackTrace, @"\.cs:line \d+") == true)
                 {
                     if (Convert.ToInt32(Conversion.Val(Regex.Match(tException.StackTrace, @"\.cs:line \d+").Index)) > 0)
-                        lnLinenumber = Convert.ToInt32(tException.StackTrace.Substring(tException.StackTrace.IndexOf(@"\.cs:line ",0) + 6));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(tException.StackTrace, @"line (\d+)").Groups[1].Value));
                 }
 
                 // The source shown is this method's name, found through reflection.

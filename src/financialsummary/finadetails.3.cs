@@ -9,7 +9,7 @@ using Resources;
 
 namespace financialsummary
 {
-    public class finadetails
+    public partial class finadetails
     {
         public DataTable getCurrentandfuturedrcr(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, DateTime tdLastdate, int tnIgnoreexchange, string tcSegmentselection, string tcFirmfilter, string tcProductfilter, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, int tnEntireexchange, string tcExchangecode, ldclasslibrary loLdcommon)
         {
@@ -378,7 +378,7 @@ namespace financialsummary
                 {
                     if (Regex.Match(excep.StackTrace, @"415\w").Index > 0)
                     {
-                        lnError = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf(@"415", 0) + 6));
+                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Message: " + excep.Message + Environment.NewLine + " Failed in Method:" + MethodBase.GetCurrentMethod().Name + "Line no:" + lnError;

@@ -7,7 +7,7 @@ using Oracle.DataAccess.Client;
 
 namespace financialsummary
 {
-    public class finadetails
+    public partial class finadetails
     {
         public DataTable getFinancialsummary(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, int tnIgnorestartdate, int tnIgnoreExchange, string tcExchangecode, int tnEntirebranch, string tcBranchcode, string tcFirmfilter, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, Ldcommon.ldclasslibrary loLdcommon, Ldmasters.ldclasslibrary loLdmasters, LdAddon.ldclasslibrary loLdAddon)
         {
@@ -433,7 +433,7 @@ namespace financialsummary
                 {
                     if (Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loex.StackTrace, @"((.cs|.vb):line (?<l>\d*))").Index) > 0)
                     {
-                        lnlineno = Convert.ToInt32(loex.StackTrace.Substring(loex.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        lnlineno = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Error Msg: " + loex.Message + " In." + MethodBase.GetCurrentMethod().Name + "In File line no.:" + lnlineno;

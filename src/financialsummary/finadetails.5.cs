@@ -242,7 +242,7 @@ namespace financialsummary
                 {
                     if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9][0-9]*").Index) > 0)
                     {
-                        lnrow = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line-", 0) + 6));
+                        lnrow = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Msg:" + ex.Message + "<br>Module:" + MethodBase.GetCurrentMethod().Name + "<br>Line:" + lnrow;

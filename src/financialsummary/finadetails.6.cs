@@ -5,7 +5,7 @@ using Oracle.DataAccess.Client;
 using System.Data;
 using Microsoft.VisualBasic;
 using Ldcommon;
-using Strings;
+using Resources;
 
 namespace financialsummary
 {
@@ -905,11 +905,10 @@ namespace financialsummary
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace,
                   "line"))
                 {
-                    if (Interaction.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace,
+                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace,
                       "line").Index) > 0)
                     {
-                        lnError = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf("line",
-                          0) + 6));
+                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
 

@@ -8,7 +8,7 @@ using Microsoft.VisualBasic;
 
 namespace financialsummary
 {
-    public class finadetails
+    public partial class finadetails
     {
         public DataTable getFinbranchdtsummary(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection, int tnDatasessionid, string tcBackend, int tnParticularexchange, string tcExchangecode, int tnEntirebranch, string tcBranchcode, int tnProductcode, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, Ldcommon.ldclasslibrary loLdcommon, string tcFirmfilter)
         {
@@ -253,14 +253,12 @@ namespace financialsummary
 
                 ln322 = 0;
                 // Takes the line number from the first ":line N" in the stack trace, which exists
-                // only when debug symbols are deployed, and keeps 0 otherwise. The Substring runs
-                // to the end of the trace, so a trace with more frames after the number makes
-                // Convert throw inside this catch.
+                // only when debug symbols are deployed, and keeps 0 otherwise.
                 if ((Regex.IsMatch(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d")))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d").Index) > 0)
                     {
-                        ln322 = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        ln322 = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "File Path: " +

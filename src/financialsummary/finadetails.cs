@@ -4,7 +4,7 @@ using System.Data;
 using Oracle.DataAccess.Client;
 using System.Data.OleDb;
 using Ldcommon;
-using Strings;
+using Resources;
 
 namespace financialsummary
 {
@@ -410,7 +410,7 @@ namespace financialsummary
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Index > 0)
                     {
-                        lcErrorline = ex.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Index + 6);
+                        lcErrorline = System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value;
                     }
                 }
                 loLdcommon.gcErrormessage = "Error Occurees:" + ex.Message + System.Environment.NewLine + "MethodName:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "," + lcErrorline;

@@ -1,0 +1,2 @@
+-- The tables and functions that the library's database jobs read, in their plainest working
+-- form, for PostgreSQL 15 with orafce (loaded after "create extension orafce").

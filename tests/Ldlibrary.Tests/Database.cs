@@ -1,0 +1,51 @@
+using System;
+using System.Data;
+using System.IO;
+using Oracle.DataAccess.Client;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Ldlibrary.Tests
+{
+    /// <summary>The test database, reached through the Oracle stand-in as the library reaches it.</summary>
+    public static class Database
+    {
+        public static readonly string ConnectionString =
+            Environment.GetEnvironmentVariable("LDLIBRARY_CONNECTION") ??
+            "Data Source=localhost:5432/ldlibrary;User Id=ldlibrary;Password=ldlibrary";
+
+        /// <summary>A head-office session of firm 1 with its connection open.</summary>
+        public static Ldcommon.ldclasslibrary Session()
+        {
+            Ldcommon.ldclasslibrary loSession = new Ldcommon.ldclasslibrary();
+            loSession.gcFirmnumber = "1";
+            loSession.gcBranchid = "0000";
+            loSession.gcBranchcode = "0000";
+            loSession.gcUserid = "tester";
+            loSession.gnFinancialyear = 2026;
+            loSession.gcConn.ConnectionString = ConnectionString;
+            loSession.gcConn.Open();
+            return loSession;
+        }
+
+        /// <summary>Runs each statement (inserts and deletes that set up a test).</summary>
+        public static void Execute(params string[] taStatements)
+        {
+            OracleConnection loConnection = new OracleConnection();
+            loConnection.ConnectionString = ConnectionString;
+            loConnection.Open();
+            foreach (string lcStatement in taStatements)
+            {
+                new OracleDataAdapter(lcStatement, loConnection).Fill(new DataTable());
+            }
+            loConnection.Close();
+        }
+
+        public static string ErrorLog()
+        {
+            string lcFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog", "errorlog.txt");
+            return File.Exists(lcFile) ? File.ReadAllText(lcFile) : string.Empty;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using Xunit;
+
+namespace Ldlibrary.Tests
+{
+    /// <summary>
+    /// These methods build their SQL and messages from the string table, whose stand-in decodes
+    /// nothing: on an open connection each runs to its own error path and returns null.
+    /// </summary>
+    public class HiddenStringTests
+    {
+        private static readonly DateTime gdStart = new DateTime(2026, 4, 1);
+        private static readonly DateTime gdEnd = new DateTime(2027, 3, 31);
+        private readonly Ldcommon.ldclasslibrary moSession = Database.Session();
+        private readonly financialsummary.finadetails moFinadetails = new financialsummary.finadetails();
+
+        private void AssertErrorPath(object toResult)
+        {
+            Assert.Null(toResult);
+            Assert.False(string.IsNullOrEmpty(moSession.gcErrormessage));
+            Assert.Equal(System.Data.ConnectionState.Closed, moSession.gcConn.State);
+        }
+
+        [Fact]
+        public void getFinancialstatement()
+        {
+            AssertErrorPath(new financialstatement.financestmt().getFinancialstatement(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 0, 0, 0, "", 0, "", "1", moSession));
+        }
+
+        [Fact]
+        public void getCurrentandfuturedrcr()
+        {
+            AssertErrorPath(moFinadetails.getCurrentandfuturedrcr(gdStart, gdEnd, 0, 1, 1, "", "", "", "", gdEnd, 0, "", "1", "", 1, "", 1, "", 1, "", 1, "", moSession));
+        }
+
+        [Fact]
+        public void getFinancialsummary()
+        {
+            AssertErrorPath(moFinadetails.getFinancialsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 0, 0, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary()));
+        }
+
+        [Fact]
+        public void getFinForsummary()
+        {
+            AssertErrorPath(moFinadetails.getFinForsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary(), gdEnd, gdEnd));
+        }
+
+        [Fact]
+        public void getFinGroupsummary()
+        {
+            AssertErrorPath(moFinadetails.getFinGroupsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession));
+        }
+
+        [Fact]
+        public void mulfinbalance()
+        {
+            AssertErrorPath(moFinadetails.mulfinbalance(1, gdStart, gdEnd, 1, "", "", "", 0, "", "", "", "1", moSession));
+        }
+
+        [Fact]
+        public void TodoDataAccess_queries_and_its_own_log()
+        {
+            Resources.TodoDataAccess loTodo = new Resources.TodoDataAccess();
+            loTodo.UserId = "tester";
+            loTodo.DateText = "2026-12-13";
+            loTodo.Connection.ConnectionString = Database.ConnectionString;
+            loTodo.Connection.Open();
+            Assert.Null(loTodo.QueryWorkItems("open", "", "", ""));
+            loTodo.Connection.Open();
+            Assert.Null(loTodo.QueryByCategory("open", "law"));
+            loTodo.WriteErrorLog("QueryByCategory", Environment.StackTrace, loTodo.Message, loTodo.UserId, "");
+            Assert.Equal(System.Data.ConnectionState.Closed, loTodo.Connection.State);
+        }
+    }
+}
