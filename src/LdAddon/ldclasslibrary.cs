@@ -68,7 +68,7 @@ namespace LdAddon
                                     {
                                         if (loLdcommon.gaSubbranchho[lnI + 1].Trim() != string.Empty)
                                         {
-                                            lcBranchidclause += " or ";
+                                            continue;
                                         }
                                         else
                                         {
@@ -76,6 +76,7 @@ namespace LdAddon
                                             break;
                                         }
                                     }
+                                    lcBranchidclause += ")";
                                 }
 
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 ||  loLdcommon.gnTeamleaderfilter == 1 ||loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1||
@@ -109,7 +110,7 @@ namespace LdAddon
                                         {
                                             if (loLdcommon.gaSubbranchcode[lnI + 1].Trim() != string.Empty)
                                             {
-                                                lcBranchidclause += " or ";
+                                                continue;
                                             }
                                             else
                                             {
@@ -117,13 +118,14 @@ namespace LdAddon
                                                 break;
                                             }
                                         }
+                                        lcBranchidclause += ")";
                                     }
                                 }
                                 
                             }
                             else
                             {
-                                lcBranchidclause = "  and (a.branchcode='0000' or a.branchcode='" + loLdcommon.gcBranchcode + "'";
+                                lcBranchidclause = "  and (a.branchcode='0000' or a.branchcode='" + loLdcommon.gcBranchcode + "')";
                             }
                         }
                     }

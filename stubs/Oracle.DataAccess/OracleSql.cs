@@ -1,6 +1,7 @@
 // Part of the Oracle stand-in: turns the Oracle forms that this library's SQL uses into
 // PostgreSQL's before the SQL is handed on. (+) outer-join conditions become LEFT JOINs, a bare
-// sysdate becomes sysdate(), a subquery in FROM without an alias gets one, and ":name"
+// sysdate becomes sysdate(), a subquery in FROM without an alias gets one, "a || b" becomes
+// nullif(concat(a, b), '') so that a NULL counts as an empty string as in Oracle, and ":name"
 // placeholders become Npgsql's "@name". What Oracle itself refuses is refused here too.
 using System;
 using System.Collections.Generic;
@@ -102,7 +103,7 @@ namespace Oracle.DataAccess.Client
                 }
                 else
                 {
-                    tnPosition++;
+                    tnPosition += tcSql.Substring(tnPosition).StartsWith("||") ? 2 : 1;
                 }
                 laNodes.Add(new Node { Text = tcSql.Substring(lnStart, tnPosition - lnStart) });
             }
@@ -175,6 +176,7 @@ namespace Oracle.DataAccess.Client
             {
                 loNode.Children = RewriteQuery(loNode.Children);
             }
+            taNodes = RewriteConcat(taNodes);
             List<Node> laResult = new List<Node>();
             List<Node> laBranch = new List<Node>();
             foreach (Node loNode in taNodes)
@@ -203,6 +205,68 @@ namespace Oracle.DataAccess.Client
                 }
             }
             return laResult;
+        }
+
+        /// <summary>Turns each chain "a || b || c" into nullif(concat(a, b, c), '').</summary>
+        private static List<Node> RewriteConcat(List<Node> taNodes)
+        {
+            int lnBar = taNodes.FindIndex(n => n.Text == "||");
+            if (lnBar < 0)
+            {
+                return taNodes;
+            }
+            int lnStart = OperandStart(taNodes, lnBar);
+            List<Node> laArguments = taNodes.GetRange(lnStart, lnBar - lnStart).ToList();
+            int lnEnd = lnBar;
+            while (lnEnd < taNodes.Count && taNodes[lnEnd].Text == "||")
+            {
+                int lnNext = OperandEnd(taNodes, lnEnd + 1);
+                laArguments.Add(new Node { Text = ", " });
+                laArguments.AddRange(taNodes.GetRange(lnEnd + 1, lnNext - lnEnd - 1));
+                lnEnd = lnNext;
+                while (lnNext < taNodes.Count && taNodes[lnNext].IsSpace) lnNext++;
+                if (lnNext < taNodes.Count && taNodes[lnNext].Text == "||")
+                {
+                    lnEnd = lnNext;
+                }
+            }
+            List<Node> laResult = taNodes.Take(lnStart).ToList();
+            laResult.Add(new Node { Text = "nullif" });
+            laResult.Add(new Node { Children = new List<Node> { new Node { Text = "concat" }, new Node { Children = laArguments }, new Node { Text = ", ''" } } });
+            laResult.AddRange(RewriteConcat(taNodes.Skip(lnEnd).ToList()));
+            return laResult;
+        }
+
+        /// <summary>Where the operand before taNodes[tnBar] starts: a name, literal or call.</summary>
+        private static int OperandStart(List<Node> taNodes, int tnBar)
+        {
+            int lnI = tnBar - 1;
+            while (lnI >= 0 && taNodes[lnI].IsSpace) lnI--;
+            if (lnI > 0 && taNodes[lnI].IsGroup && !taNodes[lnI - 1].IsSpace && !taNodes[lnI - 1].IsGroup)
+            {
+                lnI--;
+            }
+            while (lnI >= 2 && taNodes[lnI - 1].Text == ".")
+            {
+                lnI -= 2;
+            }
+            return lnI;
+        }
+
+        /// <summary>Where the operand that starts after taNodes[tnFrom - 1] ends (exclusive).</summary>
+        private static int OperandEnd(List<Node> taNodes, int tnFrom)
+        {
+            int lnI = tnFrom;
+            while (lnI < taNodes.Count && taNodes[lnI].IsSpace) lnI++;
+            while (lnI + 2 < taNodes.Count && taNodes[lnI + 1].Text == ".")
+            {
+                lnI += 2;
+            }
+            if (lnI + 1 < taNodes.Count && !taNodes[lnI].IsGroup && taNodes[lnI + 1].IsGroup)
+            {
+                lnI++;
+            }
+            return lnI + 1;
         }
 
         private static int IndexOfWord(List<Node> taNodes, int tnFrom, params string[] taWords)
