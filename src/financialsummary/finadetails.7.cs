@@ -95,9 +95,13 @@ namespace financialsummary
                                     }
                                     else
                                     {
-                                        lcSecurityfilter = lcSecurityfilter + " ) ";
+                                        lcSecurityfilter = lcSecurityfilter + " ) ) ";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcSecurityfilter = lcSecurityfilter + " ) ) ";
                                 }
                             }
 
@@ -156,9 +160,13 @@ namespace financialsummary
                                         }
                                         else
                                         {
-                                            lcSecurityfilter = lcSecurityfilter + " ) ";
+                                            lcSecurityfilter = lcSecurityfilter + " ) ) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcSecurityfilter = lcSecurityfilter + " ) ) ";
                                     }
                                 }
                             }

@@ -23,7 +23,7 @@ namespace Oracle.DataAccess.Client
         /// <summary>
         /// Takes Oracle's form, "Data Source=host[:port]/database;User Id=...;Password=...", and
         /// hands PostgreSQL the same host, port, database and login, with orafce's schema on the
-        /// search path and Oracle's NULL-safe || for varchar2.
+        /// search path, and without JIT compiling, which costs seconds on these small queries.
         /// </summary>
         public string ConnectionString
         {
@@ -51,7 +51,7 @@ namespace Oracle.DataAccess.Client
                 loPostgres.Username = loOracle.ContainsKey("User Id") ? Convert.ToString(loOracle["User Id"]) : null;
                 loPostgres.Password = loOracle.ContainsKey("Password") ? Convert.ToString(loOracle["Password"]) : null;
                 loPostgres.SearchPath = "public,oracle,pg_catalog";
-                loPostgres.Options = "-c orafce.varchar2_null_safe_concat=on";
+                loPostgres.Options = "-c jit=off";
                 moConnection.ConnectionString = loPostgres.ConnectionString;
                 mcConnectionstring = value;
             }

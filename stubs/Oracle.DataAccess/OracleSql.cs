@@ -87,7 +87,7 @@ namespace Oracle.DataAccess.Client
                         }
                         tnPosition++;
                     }
-                    tnPosition++;
+                    tnPosition = Math.Min(tnPosition + 1, tcSql.Length);
                 }
                 else if (IsWordChar(lcChar))
                 {
