@@ -83,3 +83,59 @@ create function fn_bdmname(tcChannelid text) returns text
 language sql stable as $$
     select bdmname from bdmmaster where channel_id = tcChannelid
 $$;
+
+-- financialstatement.financestmt.getClientprintinformation: the per-firm summary tables (here for
+-- firm 1, named as the SQL names them), the broker schema's client and user tables and the two
+-- client summary tables that gcCompanyid chooses between.
+create table dpsummaryrt1 (
+    clientcode text, eff_date date, cash numeric, usance_dpbal numeric, usance_collbal numeric);
+create table fnosummaryrt1 (
+    clientcode text, firm_no numeric, cash numeric, usance_dpbal numeric, usance_collbal numeric,
+    fnoprevinvestibility numeric, fnointerest_obligation numeric, interest_obligation numeric,
+    fno_f_o_margin numeric, f_o_margin numeric, fno_realised numeric, fno_unrealised numeric,
+    commodity_realised numeric, commodity_unrealised numeric, commodity_mtm numeric,
+    fno_usance_collbal numeric, fno_usance_dpbal numeric, realised numeric, unrealised numeric,
+    fno_realised1 numeric, fno_realised2 numeric, fno_interbranch_collbal numeric,
+    fno_interbranch_dpbal numeric, interbranch_realised numeric, interbranch_unrealised numeric);
+create table cashsummaryrt1 (clientcode text, firm_no numeric, cash numeric);
+create table multicashbalrt1 (clientcode text, firm_no numeric, cash numeric);
+create table inter_branch_holding1 (
+    clientcode text, eff_date date, cash numeric, interbranch_dpbal numeric, interbranch_collbal numeric);
+create table client_smry (clientcode text, city_desc text, state_desc text, zip text);
+create table client_statutory_info_smry (clientcode text, city_desc text, state_desc text, zip text);
+create schema broker;
+create table broker.clientdetailmaster (
+    clientcode text, eff_date date, short_name text, deladdr text, mgfamilycode text,
+    entity_type_code text, dp text, pan text, active_flag text, personal_account_code text,
+    corporate_identity_number text, mobile_number text, emailaddr2 text, email_id text,
+    bank_ac_no text, bankname text, bank_impsaccno text, bank_ifsc_code text, bank_branch_name text,
+    bank_address text, demat_acc_no text, demat_dp_id text, created_on_date date, dp_name text,
+    client_type text, refcode text, dealercode text, ref_fmlycode text, sup_ref_fmlycode text,
+    refcurdealercode text, refteamldrcode text, refintrdrcode text, refreferalcode text);
+create table broker.clientpasmaster (branchcode text, usrhoname text, phone1 text, emailaddr1 text);
+create table broker.admin_users (username text, firm_no numeric, show_horho numeric);
+create table broker.pricing_clients (clientcode text, exchcode text);
+create table broker.user_login_account (clientcode text, ctg text, alias text);
+create table abcd (clientcode text, refhocode text, cutcode text);
+-- The rest of a client's cut-off code: "|", the client's code as the firm's cash summary holds it,
+-- "|", and as its multi-cash balance holds it ('' where a table lacks the client), so that a
+-- leading code followed by it reads as the client's trimmed codes joined by '|'.
+create function cut_cd(tnFirm numeric, tcClientcode text) returns text
+language plpgsql stable as $$
+declare
+    lcCash text;
+    lcMulticash text;
+begin
+    execute format('select max(trim(clientcode)) from cashsummaryrt%s where clientcode = $1', tnFirm)
+        into lcCash using tcClientcode;
+    execute format('select max(trim(clientcode)) from multicashbalrt%s where clientcode = $1', tnFirm)
+        into lcMulticash using tcClientcode;
+    return '|' || coalesce(lcCash, '') || '|' || coalesce(lcMulticash, '');
+end
+$$;
+-- Oracle's to_number takes a date through its implicit conversion to text; PostgreSQL's has no
+-- such form.
+create function to_number(tdValue timestamp, tcFormat text) returns numeric
+language sql immutable as $$
+    select pg_catalog.to_number(pg_catalog.to_char(tdValue, 'DD-MON-YY'), tcFormat)
+$$;

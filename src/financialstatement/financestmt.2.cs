@@ -164,6 +164,10 @@ namespace financialstatement
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcSubbranchho += " ) ";
+                                    }
                                 }
                             }
                         }
@@ -213,8 +217,8 @@ namespace financialstatement
                             loSql += ", NVL(CIF.city_desc,'-') city_desc, NVL(CIF.state_desc,'-') state_desc ";
                             loSql += ", NVL(CIF.zip, '-') zip";
                             loSql = loSql + ", abcd.cutcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) cutoffcode, (nvl(a.CASH,0)+nvl(b.CASH,0)+nvl(c.CASH,0)+nvl(d.CASH,0)) cashtotal";
-                            loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF " + lcExchangetablename;
                         }
+                        loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF " + lcExchangetablename;
                         loSql = loSql + " where (abcd.refhocode=refcode) and (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+))";
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
@@ -270,8 +274,8 @@ namespace financialstatement
                                 loSql += " ,NVL(CIF.city_desc,'-') city_desc, NVL(CIF.state_desc,'-') state_desc ";
                                 loSql += ", NVL(CIF.zip, '-') zip";
                                 loSql = loSql + ",abcd.cutcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) cutoffcode";
-                                loSql = loSql + " From inter_branch_holding" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF";
                             }
+                            loSql = loSql + " From inter_branch_holding" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF";
                             loSql = loSql + " where (abcd.refhocode=refcode) and (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+))";
                             if (string.IsNullOrEmpty(tcClientFilter))
                             {
@@ -297,7 +301,7 @@ namespace financialstatement
 
                             if (tnSortorder == 1)
                             {
-                                loSql = loSql + ")  select  distinct a.eff_date, a.clientcode, a.short_name, a.username, a.deladdr, a.usrhoname, a.mgfamilycode, a.phone1, a.emailaddr1, a.entity_type_code, a.dp, a.pan, a.share_value, a.cash, a.interest_obligation, a.f_o_margin,a.fno_realised, a.fno_unrealised, a.commodity_realised, a.commodity_unrealised, a.commodity_mtm, a.active_flag,a.interbranch_collbal,a.interbranch_dpbal,a.fno_interbranch_collbal,a.fno_interbranch_dpbal,a.interbranch_realised,a.interbranch_unrealised,a.fno_realised1,a.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, branchhocode , a.demat_acc_no, a.demat_dp_id, a.client_since" + (string.IsNullOrEmpty(tcClientFilter) ? ",a.city_desc, a.state_desc, zip, cutoffcode, a.dp_name" : "") + "from abc a order by a.CLIENTCODE";
+                                loSql = loSql + ")  select  distinct a.eff_date, a.clientcode, a.short_name, a.username, a.deladdr, a.usrhoname, a.mgfamilycode, a.phone1, a.emailaddr1, a.entity_type_code, a.dp, a.pan, a.share_value, a.cash, a.interest_obligation, a.f_o_margin,a.fno_realised, a.fno_unrealised, a.commodity_realised, a.commodity_unrealised, a.commodity_mtm, a.active_flag,a.interbranch_collbal,a.interbranch_dpbal,a.fno_interbranch_collbal,a.fno_interbranch_dpbal,a.interbranch_realised,a.interbranch_unrealised,a.fno_realised1,a.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, branchhocode , a.demat_acc_no, a.demat_dp_id, a.client_since" + (string.IsNullOrEmpty(tcClientFilter) ? ",a.city_desc, a.state_desc, zip, cutoffcode, a.dp_name" : "") + " from abc a order by a.CLIENTCODE";
 
                             }
                             else

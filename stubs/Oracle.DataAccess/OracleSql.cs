@@ -1,7 +1,9 @@
 // Part of the Oracle stand-in: turns the Oracle forms that this library's SQL uses into
 // PostgreSQL's before the SQL is handed on. (+) outer-join conditions become LEFT JOINs, a bare
-// sysdate becomes sysdate(), a subquery in FROM without an alias gets one, "a || b" becomes
-// nullif(concat(a, b), '') so that a NULL counts as an empty string as in Oracle, and ":name"
+// sysdate becomes sysdate(), a subquery in FROM without an alias gets one, "(table) alias" loses
+// its parentheses, "a || b" becomes nullif(concat(a, b), '') so that a NULL counts as an empty
+// string as in Oracle, a number written as a decode argument takes the type of the other
+// arguments (as Oracle converts them; orafce's decode wants one type), and ":name"
 // placeholders become Npgsql's "@name". What Oracle itself refuses is refused here too.
 using System;
 using System.Collections.Generic;
@@ -36,14 +38,18 @@ namespace Oracle.DataAccess.Client
         private static readonly string[] gaClauseEnds = { "where", "group", "having", "order", "connect", "start", "union", "intersect", "minus", "except", "for" };
         private static int gnAlias;
 
+        /// <summary>
+        /// SQL whose parentheses don't pair goes on as it is, for the database to refuse.
+        /// </summary>
         public static string ToPostgres(string tcSql)
         {
             int lnPosition = 0;
-            List<Node> laNodes = Parse(tcSql, ref lnPosition);
-            return Render(RewriteQuery(laNodes));
+            bool llBalanced = true;
+            List<Node> laNodes = Parse(tcSql, ref lnPosition, 0, ref llBalanced);
+            return llBalanced ? Render(RewriteQuery(laNodes)) : tcSql;
         }
 
-        private static List<Node> Parse(string tcSql, ref int tnPosition)
+        private static List<Node> Parse(string tcSql, ref int tnPosition, int tnDepth, ref bool tlBalanced)
         {
             List<Node> laNodes = new List<Node>();
             while (tnPosition < tcSql.Length)
@@ -53,15 +59,19 @@ namespace Oracle.DataAccess.Client
                 if (lcChar == ')')
                 {
                     tnPosition++;
-                    return laNodes;
+                    if (tnDepth > 0)
+                    {
+                        return laNodes;
+                    }
+                    tlBalanced = false;
                 }
-                if (lcChar == '(')
+                else if (lcChar == '(')
                 {
                     tnPosition++;
-                    laNodes.Add(new Node { Children = Parse(tcSql, ref tnPosition) });
+                    laNodes.Add(new Node { Children = Parse(tcSql, ref tnPosition, tnDepth + 1, ref tlBalanced) });
                     continue;
                 }
-                if (char.IsWhiteSpace(lcChar))
+                else if (char.IsWhiteSpace(lcChar))
                 {
                     while (tnPosition < tcSql.Length && char.IsWhiteSpace(tcSql[tnPosition])) tnPosition++;
                 }
@@ -107,6 +117,7 @@ namespace Oracle.DataAccess.Client
                 }
                 laNodes.Add(new Node { Text = tcSql.Substring(lnStart, tnPosition - lnStart) });
             }
+            tlBalanced &= tnDepth == 0;
             return laNodes;
         }
 
@@ -177,6 +188,23 @@ namespace Oracle.DataAccess.Client
                 loNode.Children = RewriteQuery(loNode.Children);
             }
             taNodes = RewriteConcat(taNodes);
+            for (int lnI = 0; lnI + 1 < taNodes.Count; lnI++)
+            {
+                if (taNodes[lnI].Is("decode") && taNodes[lnI + 1].IsGroup)
+                {
+                    List<List<Node>> laArguments = Split(taNodes[lnI + 1].Children, ",");
+                    foreach (List<Node> laArgument in laArguments)
+                    {
+                        string lcNumber = Render(Trim(laArgument)).Replace(" ", string.Empty);
+                        if (decimal.TryParse(lcNumber, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal lnValue))
+                        {
+                            laArgument.Clear();
+                            laArgument.Add(new Node { Text = "'" + lcNumber + "'" });
+                        }
+                    }
+                    taNodes[lnI + 1].Children = Join(laArguments, ",");
+                }
+            }
             List<Node> laResult = new List<Node>();
             List<Node> laBranch = new List<Node>();
             foreach (Node loNode in taNodes)
@@ -306,6 +334,13 @@ namespace Oracle.DataAccess.Client
                 if (laItem.Count == 1 && laItem[0].IsGroup)
                 {
                     laItem.Add(new Node { Text = " ldsubquery" + (++gnAlias) });
+                }
+                else if (laItem.Count > 0 && laItem[0].IsGroup && !IsQuery(laItem[0]) && !laItem[0].Children.Any(n => n.Is("join")))
+                {
+                    // "(table) alias": Oracle takes a table name in parentheses, PostgreSQL does not.
+                    List<Node> laTable = Trim(laItem[0].Children);
+                    laItem.RemoveAt(0);
+                    laItem.InsertRange(0, laTable);
                 }
                 laAliases.Add(laItem.Count > 0 ? laItem[laItem.Count - 1].Text.Trim().ToLowerInvariant() : string.Empty);
             }
