@@ -83,10 +83,6 @@ namespace Oracle.DataAccess.Client
         public string ParameterName;
         public object Value;
 
-        public OracleParameter()
-        {
-        }
-
         public OracleParameter(string tcName, object toValue)
         {
             ParameterName = tcName;

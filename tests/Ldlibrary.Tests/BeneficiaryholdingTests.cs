@@ -94,8 +94,7 @@ namespace Ldlibrary.Tests
 
             Assert.StartsWith("Error : ", moSession.gcErrormessage);
             Assert.Contains(tcReason, moSession.gcErrormessage);
-            Assert.Contains("Error Message: " + moSession.gcErrormessage, Database.ErrorLog());
-            Assert.Contains("User: angle" + tnAngle, Database.ErrorLog());
+            Database.AssertLogged(moSession);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace Ldlibrary.Tests
 
             Assert.StartsWith("GenErr:42702: column reference \"fno_unrealised\" is ambiguous", moSession.gcErrormessage);
             Assert.Matches(@"Line No:[1-9]\d*$", moSession.gcErrormessage);
-            Assert.Contains("Error Message: " + moSession.gcErrormessage, Database.ErrorLog());
-            Assert.Contains("User: printinfo", Database.ErrorLog());
+            Database.AssertLogged(moSession);
             Assert.Equal(ConnectionState.Closed, moSession.gcConn.State);
         }
 

@@ -42,6 +42,16 @@ namespace Ldlibrary.Tests
             loConnection.Close();
         }
 
+        /// <summary>The error log's newest entry for the session's user holds its error message.</summary>
+        public static void AssertLogged(Ldcommon.ldclasslibrary toSession)
+        {
+            string lcLog = ErrorLog();
+            int lnUser = lcLog.LastIndexOf("User: " + toSession.gcUserid + Environment.NewLine);
+            Assert.True(lnUser >= 0, "No log entry for " + toSession.gcUserid);
+            string lcEntry = lcLog.Substring(lnUser, lcLog.IndexOf("-----", lnUser) - lnUser);
+            Assert.Contains("Error Message: " + toSession.gcErrormessage + Environment.NewLine, lcEntry);
+        }
+
         public static string ErrorLog()
         {
             string lcFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog", "errorlog.txt");

@@ -124,8 +124,7 @@ namespace Ldlibrary.Tests
 
             Assert.StartsWith("Error Message: 42601: ", moSession.gcErrormessage);
             Assert.Matches(@"Line No\.: [1-9]\d*$", moSession.gcErrormessage);
-            Assert.Contains("Error Message: " + moSession.gcErrormessage, Database.ErrorLog());
-            Assert.Contains("User: branchsummary", Database.ErrorLog());
+            Database.AssertLogged(moSession);
             Assert.Equal(ConnectionState.Closed, moSession.gcConn.State);
         }
     }

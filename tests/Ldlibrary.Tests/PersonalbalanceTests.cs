@@ -42,8 +42,7 @@ namespace Ldlibrary.Tests
 
             Assert.StartsWith("Message: 42P01: missing FROM-clause entry for table \"" + tcTable + "\"", moSession.gcErrormessage);
             Assert.Matches(@" - Line: [1-9]\d*$", moSession.gcErrormessage);
-            Assert.Contains("Error Message: " + moSession.gcErrormessage, Database.ErrorLog());
-            Assert.Contains("User: balance" + tnAngle, Database.ErrorLog());
+            Database.AssertLogged(moSession);
         }
 
         [Fact]
