@@ -188,23 +188,7 @@ namespace Oracle.DataAccess.Client
                 loNode.Children = RewriteQuery(loNode.Children);
             }
             taNodes = RewriteConcat(taNodes);
-            for (int lnI = 0; lnI + 1 < taNodes.Count; lnI++)
-            {
-                if (taNodes[lnI].Is("decode") && taNodes[lnI + 1].IsGroup)
-                {
-                    List<List<Node>> laArguments = Split(taNodes[lnI + 1].Children, ",");
-                    foreach (List<Node> laArgument in laArguments)
-                    {
-                        string lcNumber = Render(Trim(laArgument)).Replace(" ", string.Empty);
-                        if (decimal.TryParse(lcNumber, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal lnValue))
-                        {
-                            laArgument.Clear();
-                            laArgument.Add(new Node { Text = "'" + lcNumber + "'" });
-                        }
-                    }
-                    taNodes[lnI + 1].Children = Join(laArguments, ",");
-                }
-            }
+            RewriteDecode(taNodes);
             List<Node> laResult = new List<Node>();
             List<Node> laBranch = new List<Node>();
             foreach (Node loNode in taNodes)
@@ -233,6 +217,28 @@ namespace Oracle.DataAccess.Client
                 }
             }
             return laResult;
+        }
+
+        /// <summary>A number written as a decode argument becomes an untyped literal.</summary>
+        private static void RewriteDecode(List<Node> taNodes)
+        {
+            for (int lnI = 0; lnI + 1 < taNodes.Count; lnI++)
+            {
+                if (taNodes[lnI].Is("decode") && taNodes[lnI + 1].IsGroup)
+                {
+                    List<List<Node>> laArguments = Split(taNodes[lnI + 1].Children, ",");
+                    foreach (List<Node> laArgument in laArguments)
+                    {
+                        string lcNumber = Render(Trim(laArgument)).Replace(" ", string.Empty);
+                        if (decimal.TryParse(lcNumber, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out _))
+                        {
+                            laArgument.Clear();
+                            laArgument.Add(new Node { Text = "'" + lcNumber + "'" });
+                        }
+                    }
+                    taNodes[lnI + 1].Children = Join(laArguments, ",");
+                }
+            }
         }
 
         /// <summary>Turns each chain "a || b || c" into nullif(concat(a, b, c), '').</summary>
