@@ -90,9 +90,8 @@ namespace Oracle.DataAccess.Client
         }
 
         public OracleParameter(string tcName, OracleDbType tnType, object toValue, ParameterDirection tnDirection)
+            : this(tcName, toValue)
         {
-            ParameterName = tcName;
-            Value = toValue;
         }
     }
 

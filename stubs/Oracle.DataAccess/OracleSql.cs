@@ -189,6 +189,14 @@ namespace Oracle.DataAccess.Client
             }
             taNodes = RewriteConcat(taNodes);
             RewriteDecode(taNodes);
+            // A bare sysdate gets the parentheses of orafce's sysdate().
+            for (int lnI = 0; lnI < taNodes.Count; lnI++)
+            {
+                if (taNodes[lnI].Is("sysdate") && !(lnI + 1 < taNodes.Count && taNodes[lnI + 1].IsGroup))
+                {
+                    taNodes[lnI] = new Node { Text = "sysdate()" };
+                }
+            }
             List<Node> laResult = new List<Node>();
             List<Node> laBranch = new List<Node>();
             foreach (Node loNode in taNodes)
@@ -200,22 +208,9 @@ namespace Oracle.DataAccess.Client
                     laResult.Add(loNode);
                     continue;
                 }
-                if (loNode.Is("sysdate"))
-                {
-                    laBranch.Add(new Node { Text = "sysdate()" });
-                    continue;
-                }
                 laBranch.Add(loNode);
             }
             laResult.AddRange(RewriteSelect(laBranch));
-            // sysdate() written with its parentheses keeps them: drop the empty group after it.
-            for (int lnI = laResult.Count - 1; lnI > 0; lnI--)
-            {
-                if (laResult[lnI].IsGroup && laResult[lnI].Children.Count == 0 && laResult[lnI - 1].Text == "sysdate()")
-                {
-                    laResult.RemoveAt(lnI);
-                }
-            }
             return laResult;
         }
 
@@ -388,18 +383,9 @@ namespace Oracle.DataAccess.Client
                     }
                 }
             }
-            if (loJoins.Count == 0)
-            {
-                List<Node> laSame = taBranch.GetRange(0, lnFrom + 1);
-                laSame.Add(new Node { Text = " " });
-                laSame.AddRange(Join(laItems, ", "));
-                laSame.Add(new Node { Text = " " });
-                laSame.AddRange(taBranch.Skip(lnFromend));
-                return laSame;
-            }
-
             // Inner tables first, then each outer-joined table once the tables it joins to stand.
-            List<Node> laFrom = Join(laItems.Where((laItem, lnI) => !loJoins.ContainsKey(laAliases[lnI])).ToList(), " cross join ");
+            List<Node> laFrom = Join(laItems.Where((laItem, lnI) => !loJoins.ContainsKey(laAliases[lnI])).ToList(),
+                                     loJoins.Count == 0 ? ", " : " cross join ");
             HashSet<string> laPlaced = new HashSet<string>(laAliases.Where(a => !loJoins.ContainsKey(a)));
             while (loJoins.Keys.Any(a => !laPlaced.Contains(a)))
             {
@@ -442,13 +428,16 @@ namespace Oracle.DataAccess.Client
             return laResult;
         }
 
-        /// <summary>The AND conditions, with the parentheses of a group of AND conditions opened.</summary>
+        /// <summary>
+        /// The AND conditions, with the parentheses of a group of AND conditions opened; a group
+        /// with an OR stays one condition.
+        /// </summary>
         private static List<List<Node>> Conjuncts(List<Node> taCondition)
         {
             List<List<Node>> laResult = new List<List<Node>>();
             foreach (List<Node> laPart in Split(taCondition, "and").Select(Trim))
             {
-                if (laPart.Count == 1 && laPart[0].IsGroup && !IsQuery(laPart[0]))
+                if (laPart.Count == 1 && laPart[0].IsGroup && !IsQuery(laPart[0]) && !laPart[0].Children.Any(n => n.Is("or")))
                 {
                     laResult.AddRange(Conjuncts(laPart[0].Children));
                 }
