@@ -84,17 +84,13 @@ namespace Ldlibrary.Tests
         }
 
         [Theory]
-        [InlineData(4, 1, "", "ORA-01719")]
-        [InlineData(5, 0, "NSE,BSE", "\"e\"")]
+        [InlineData(4, 1, "", "Error : ORA-01719: ")]
+        [InlineData(5, 0, "NSE,BSE", "Error : 42P01: missing FROM-clause entry for table \"e\"")]
         public void beneficiaryholding_sql_that_oracle_refuses_ends_in_the_error_path(int tnAngle, int tnEntireexchange, string tcExchangecode, string tcReason)
         {
             moSession.gcUserid = "angle" + tnAngle;
 
-            Assert.Null(Run(tnAngle, null, null, tnEntireexchange, tcExchangecode));
-
-            Assert.StartsWith("Error : ", moSession.gcErrormessage);
-            Assert.Contains(tcReason, moSession.gcErrormessage);
-            Database.AssertLogged(moSession);
+            Database.AssertErrorPath(Run(tnAngle, null, null, tnEntireexchange, tcExchangecode), moSession, tcReason, null);
         }
     }
 }

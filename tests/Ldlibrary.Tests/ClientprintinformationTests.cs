@@ -23,12 +23,7 @@ namespace Ldlibrary.Tests
         {
             moSession.gcUserid = "printinfo";
 
-            Assert.Null(Run());
-
-            Assert.StartsWith("GenErr:42702: column reference \"fno_unrealised\" is ambiguous", moSession.gcErrormessage);
-            Assert.Matches(@"Line No:[1-9]\d*$", moSession.gcErrormessage);
-            Database.AssertLogged(moSession);
-            Assert.Equal(ConnectionState.Closed, moSession.gcConn.State);
+            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"fno_unrealised\" is ambiguous", @"Line No:[1-9]\d*$");
         }
 
         [Theory]

@@ -42,9 +42,20 @@ namespace Ldlibrary.Tests
             loConnection.Close();
         }
 
-        /// <summary>The error log's newest entry for the session's user holds its error message.</summary>
-        public static void AssertLogged(Ldcommon.ldclasslibrary toSession)
+        /// <summary>
+        /// A method's error path: a null result, the reason at the start of gcErrormessage (and the
+        /// line number where tcLinepattern is given), the connection closed, and an entry in the
+        /// error log, the newest for the session's user, that holds the message.
+        /// </summary>
+        public static void AssertErrorPath(object toResult, Ldcommon.ldclasslibrary toSession, string tcStart, string tcLinepattern)
         {
+            Assert.Null(toResult);
+            Assert.StartsWith(tcStart, toSession.gcErrormessage);
+            if (tcLinepattern != null)
+            {
+                Assert.Matches(tcLinepattern, toSession.gcErrormessage);
+            }
+            Assert.Equal(ConnectionState.Closed, toSession.gcConn.State);
             string lcLog = ErrorLog();
             int lnUser = lcLog.LastIndexOf("User: " + toSession.gcUserid + Environment.NewLine);
             Assert.True(lnUser >= 0, "No log entry for " + toSession.gcUserid);

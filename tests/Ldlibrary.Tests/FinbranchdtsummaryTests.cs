@@ -120,12 +120,7 @@ namespace Ldlibrary.Tests
             moSession.gcFirmnumber = "1'";
             moSession.gcUserid = "branchsummary";
 
-            Assert.Null(Run());
-
-            Assert.StartsWith("Error Message: 42601: ", moSession.gcErrormessage);
-            Assert.Matches(@"Line No\.: [1-9]\d*$", moSession.gcErrormessage);
-            Database.AssertLogged(moSession);
-            Assert.Equal(ConnectionState.Closed, moSession.gcConn.State);
+            Database.AssertErrorPath(Run(), moSession, "Error Message: 42601: ", @"Line No\.: [1-9]\d*$");
         }
     }
 }

@@ -38,11 +38,8 @@ namespace Ldlibrary.Tests
             Database.Execute("insert into miclientresponsibility values ('CL1', '" + moSession.gcUserid + "', 'RC1')",
                 "insert into miclientresponsibility values ('CL1', '" + moSession.gcUserid + "', 'RC2')");
 
-            Assert.Null(moFinadetails.Personalbalance("CL1", tnAngle, moSession));
-
-            Assert.StartsWith("Message: 42P01: missing FROM-clause entry for table \"" + tcTable + "\"", moSession.gcErrormessage);
-            Assert.Matches(@" - Line: [1-9]\d*$", moSession.gcErrormessage);
-            Database.AssertLogged(moSession);
+            Database.AssertErrorPath(moFinadetails.Personalbalance("CL1", tnAngle, moSession), moSession,
+                "Message: 42P01: missing FROM-clause entry for table \"" + tcTable + "\"", @" - Line: [1-9]\d*$");
         }
 
         [Fact]
