@@ -90,7 +90,7 @@ namespace Ldlibrary.Tests
         {
             moSession.gcUserid = "angle" + tnAngle;
 
-            Database.AssertErrorPath(Run(tnAngle, null, null, tnEntireexchange, tcExchangecode), moSession, tcReason, null);
+            Database.AssertErrorPath(Run(tnAngle, null, null, tnEntireexchange, tcExchangecode), moSession, tcReason, null, null);
         }
     }
 }

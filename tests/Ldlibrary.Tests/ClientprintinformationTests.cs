@@ -23,7 +23,7 @@ namespace Ldlibrary.Tests
         {
             moSession.gcUserid = "printinfo";
 
-            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"fno_unrealised\" is ambiguous", @"Line No:[1-9]\d*$");
+            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"fno_unrealised\" is ambiguous", @"Line No:(\d+)$", "financestmt.2.cs");
         }
 
         [Theory]

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Text.RegularExpressions;
 using Oracle.DataAccess.Client;
 using Xunit;
 
@@ -43,24 +44,27 @@ namespace Ldlibrary.Tests
         }
 
         /// <summary>
-        /// A method's error path: a null result, the reason at the start of gcErrormessage (and the
-        /// line number where tcLinepattern is given), the connection closed, and an entry in the
-        /// error log, the newest for the session's user, that holds the message.
+        /// A method's error path: a null result, the reason at the start of gcErrormessage, the
+        /// connection closed, and an entry in the error log, the newest for the session's user, that
+        /// holds the message. Where tcLinepattern is given, the line number it captures is the one
+        /// that the entry's stack trace shows for the method's own file tcFile.
         /// </summary>
-        public static void AssertErrorPath(object toResult, Ldcommon.ldclasslibrary toSession, string tcStart, string tcLinepattern)
+        public static void AssertErrorPath(object toResult, Ldcommon.ldclasslibrary toSession, string tcStart, string tcLinepattern, string tcFile)
         {
             Assert.Null(toResult);
             Assert.StartsWith(tcStart, toSession.gcErrormessage);
-            if (tcLinepattern != null)
-            {
-                Assert.Matches(tcLinepattern, toSession.gcErrormessage);
-            }
             Assert.Equal(ConnectionState.Closed, toSession.gcConn.State);
             string lcLog = ErrorLog();
             int lnUser = lcLog.LastIndexOf("User: " + toSession.gcUserid + Environment.NewLine);
             Assert.True(lnUser >= 0, "No log entry for " + toSession.gcUserid);
             string lcEntry = lcLog.Substring(lnUser, lcLog.IndexOf("-----", lnUser) - lnUser);
             Assert.Contains("Error Message: " + toSession.gcErrormessage + Environment.NewLine, lcEntry);
+            if (tcLinepattern != null)
+            {
+                Match loReported = Regex.Match(toSession.gcErrormessage, tcLinepattern);
+                Assert.True(loReported.Success, toSession.gcErrormessage);
+                Assert.Contains(tcFile + ":line " + loReported.Groups[1].Value + Environment.NewLine, lcEntry);
+            }
         }
 
         public static string ErrorLog()

@@ -120,7 +120,7 @@ namespace Ldlibrary.Tests
             moSession.gcFirmnumber = "1'";
             moSession.gcUserid = "branchsummary";
 
-            Database.AssertErrorPath(Run(), moSession, "Error Message: 42601: ", @"Line No\.: [1-9]\d*$");
+            Database.AssertErrorPath(Run(), moSession, "Error Message: 42601: ", @"Line No\.: (\d+)$", "finadetails.7.cs");
         }
     }
 }

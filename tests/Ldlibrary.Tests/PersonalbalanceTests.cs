@@ -39,7 +39,7 @@ namespace Ldlibrary.Tests
                 "insert into miclientresponsibility values ('CL1', '" + moSession.gcUserid + "', 'RC2')");
 
             Database.AssertErrorPath(moFinadetails.Personalbalance("CL1", tnAngle, moSession), moSession,
-                "Message: 42P01: missing FROM-clause entry for table \"" + tcTable + "\"", @" - Line: [1-9]\d*$");
+                "Message: 42P01: missing FROM-clause entry for table \"" + tcTable + "\"", @" - Line: (\d+)$", "finadetails.2.cs");
         }
 
         [Fact]
