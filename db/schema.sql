@@ -2,7 +2,8 @@
 -- form, for PostgreSQL 15 with orafce (loaded after "create extension orafce").
 set search_path = public, oracle, pg_catalog;
 
--- LdAddon.beneficiaryholding
+-- LdAddon.beneficiaryholding: the exchange filter names exchangecode, which only the holding
+-- and settlement table of each query holds.
 create table clientmaster (
     firmnumber text, clicode text, clientcode text, name text,
     open_closed numeric, categorycode text);
@@ -10,30 +11,33 @@ create table accountmaster (
     firmnumber text, clicode text, clientcode text, dpcode text,
     dpid text, branchcode text, exchangetype text, introbrok text,
     dealcode text, inva_wfdealer text);
-create table bankbranch (bankcode text, branchcode text, acnobank boolean);
+create table bankbranch (bankcode text, branchcode text, acnobank numeric);
 create table clientdetails_ekyc (clicode text, bank_code text, branch_code text);
-create table mshareholding (firmnumber text, clientcode text);
+create table mshareholding (firmnumber text, clientcode text, exchangecode text);
 create table mshareholding2 (
     firmnumber text, clicode text, clientcode text, dpcode text,
-    dpid text, shareisin text, settlementdate date, totalholding numeric);
+    dpid text, shareisin text, settlementdate date, totalholding numeric, exchangecode text);
 create table msharesettlement (
     firmnumber text, clicode text, clientcode text, dpcode text,
     dpid text, shareisin text, settlementdate date, settlementnumber text,
-    sharestatus text, exchangetype text, transactiondate date, totalholding numeric);
+    sharestatus text, exchangetype text, transactiondate date, totalholding numeric,
+    exchangecode text);
 create table clientholding (
     firmnumber text, clicode text, clientcode text, dpcode text,
     dpid text, shareisin text, sharestatus text, exchangetype text,
-    transactiondate date, totalholding numeric);
+    transactiondate date, totalholding numeric, exchangecode text);
 create table lthholdingvalidation (
     clicode text, dpcode text, dpid text, tostatus text, validationdate date);
 create table presettlementdetails2 (
     firmnumber text, clicode text, dpcode text, dpid text, isin text,
     market_type text, settlementnumber text, extended text, settlementdate date,
     transactionstatus text, broker_wfbranchcode text, exchangetype text,
-    correctionserialnumberdate date, financialyear numeric, tradedate date, billflag text);
+    correctionserialnumberdate date, financialyear numeric, tradedate date, billflag text,
+    exchangecode text);
 create table shareparameter2 (shareisin text, shname text);
 create table bankshare (firmnumber text, bankcode text);
-create table branchshare (firmnumber text, bankcode text, branchcode numeric, settlementdate date);
+create table branchshare (
+    firmnumber text, bankcode text, branchcode numeric, settlementdate date, exchangecode text);
 create table rematerialization_request (
     firmnumber text, shareisin text, dpcode text, dpid text,
     clicode text, reject_approve_other text, state text);

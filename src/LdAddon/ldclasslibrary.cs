@@ -146,7 +146,7 @@ namespace LdAddon
                             }
                             lcExchangebinds += ":exchangecode" + lnE;
                         }
-                        lcExchangeclause = "  and e.exchangecode in (" + lcExchangebinds + ") ";
+                        lcExchangeclause = "  and exchangecode in (" + lcExchangebinds + ") ";
                     }
                     lnLineNum = Math.Abs(tnAngleselection);
                     switch (lnLineNum)
@@ -156,11 +156,11 @@ namespace LdAddon
                             lcSql = lcSql + " from   clientmaster c,accountmaster a,bankbranch bb,clientdetails_ekyc ce,(";
                             lcSql = lcSql + "select * from mshareholding s where ";
                             lcSql = lcSql + "s.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
-                            lcSql = lcSql + " s) from1 where c.clientcode=from1.clientcode(+)";
-                            lcSql = lcSql + " and a.firmnumber=c.firmnumber" + lcBranchidclause;
+                            lcSql = lcSql + ") from1 where c.clientcode=from1.clientcode(+)";
+                            lcSql = lcSql + " and a.firmnumber=c.firmnumber and a.clicode=c.clicode" + lcBranchidclause;
                             lcSql = lcSql + " and a.dpcode = :dpcode and a.dpid = :dpid" + tcMainstring + " ";
                             llDpbind = true;
-                            lcSql = lcSql + " and bb.acnobank and bb.bankcode=ce.bank_code and bb.branchcode = ce.branch_code and ce.clicode=a.clicode order by  description";
+                            lcSql = lcSql + " and bb.acnobank=1 and bb.bankcode=ce.bank_code and bb.branchcode = ce.branch_code and ce.clicode=a.clicode order by  description";
                             break;
                         case 4:
                             string lcPrefix4 = string.IsNullOrEmpty(tcMainstring) ? "distinct " : "";
@@ -168,9 +168,9 @@ namespace LdAddon
                             lcSql += " from   clientmaster c,accountmaster a,bankbranch bb,clientdetails_ekyc ce";
                             lcSql += ",mshareholding2 f where a.firmnumber=c.firmnumber";
                             lcSql += " and a.clicode=f.clicode  and  c.clientcode = f.clientcode";
-                            lcSql += " and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " and  c.open_closed=1 and c.categorycode !='wht' ";
-                            lcSql += " and(1=0 or a.dpcode = f.dpcode(+))";
+                            lcSql += " and(1=0 or a.dpcode = f.dpcode)";
                             lcSql = lcSql + " and a.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " ";
                             lcSql = lcSql + "  " + lcBranchidclause;
@@ -187,7 +187,7 @@ namespace LdAddon
                             lcSql += " from   clientmaster c,accountmaster a,bankbranch bb,clientdetails_ekyc ce";
                             lcSql += ",msharesettlement f where a.firmnumber=c.firmnumber";
                             lcSql += " and a.clicode=f.clicode  and  c.clientcode = f.clientcode";
-                            lcSql += " and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " and  c.open_closed=1 and c.categorycode !='wht' ";
                             lcSql = lcSql + " and a.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " " + lcBranchidclause;
@@ -205,7 +205,7 @@ namespace LdAddon
                             lcSql = lcSql + ",clientholding f";
                             lcSql = lcSql + " where   a.clicode=c.clicode";
                             lcSql = lcSql + " and a.clicode=f.clicode  and  c.clientcode = f.clientcode";
-                            lcSql = lcSql + " and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql = lcSql + " and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql = lcSql + " and  c.open_closed=1 and c.categorycode !='wht' ";
                             lcSql = lcSql + " and a.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "' and a.dpcode = f.dpcode";
@@ -284,9 +284,6 @@ namespace LdAddon
                             lcSql = lcSql + " where y.tostatus = 'IN301658'";
                             lcSql = lcSql + " and y.validationdate is not null";
                             lcSql = lcSql + " group by y.clicode,y.dpcode,y.dpid";
-                            lcSql = lcSql + " and w.validationdate is not null";
-                            lcSql = lcSql + " group by w.clicode,w.dpcode,w.dpid";
-                            lcSql = lcSql + " where w.tostatus = 'S_9001300'";
                             lcSql = lcSql + " order by details";
                             break;
                         case 9:
@@ -295,7 +292,7 @@ namespace LdAddon
                             lcSql += " from   clientmaster c,accountmaster a,bankbranch bb,clientdetails_ekyc ce";
                             lcSql += ",msharesettlement f where a.firmnumber=c.firmnumber";
                             lcSql += " and a.clicode=f.clicode  and  c.clientcode = f.clientcode";
-                            lcSql += " and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " and  c.open_closed=1 and c.categorycode !='wht' ";
                             lcSql += " and f.sharestatus ='d' and f.exchangetype not in ( 'M','I')";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'";
@@ -307,7 +304,7 @@ namespace LdAddon
                             lcSql = lcSql + " and f.settlementdate <= '" + tdUptodate.ToString("dd-MMM-yyyy") + "'";
                             lcSql += " group by c.clientcode, c.name";
                             lcSql += " having sum(f.totalholding) != 0";
-                            lcSql += " or count(*) > 0";
+                            lcSql += " and count(*) > 0";
                             lcSql += " order by  description";
                             break;
                         case 10:
@@ -337,7 +334,7 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix11 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where   a.clicode=c.clicode";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S')";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " and c.firmnumber='" + loLdcommon.gcFirmnumber + "' and a.firmnumber=c.firmnumber" + lcBranchidclause;
@@ -361,7 +358,7 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix16 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where   a.clicode=c.clicode";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S') AND f.broker_wfbranchcode = a.branchcode";
                             lcSql += " and f.exchangetype = a.exchangetype";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
@@ -412,7 +409,7 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix111 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where   a.clicode=c.clicode and f.broker_wfbranchcode = a.branchcode";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S')";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " and c.firmnumber='" + loLdcommon.gcFirmnumber + "' and a.firmnumber=c.firmnumber" + lcBranchidclause;
@@ -428,7 +425,7 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix116 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where   a.clicode=c.clicode";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S') AND f.broker_wfbranchcode = a.branchcode";
                             lcSql += " and f.exchangetype = a.exchangetype and  c.open_closed=1 and c.categorycode !='wht' ";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
@@ -447,7 +444,7 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix211 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where   a.clicode=c.clicode ";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S')";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " and c.firmnumber='" + loLdcommon.gcFirmnumber + "' and a.firmnumber=c.firmnumber" + lcBranchidclause;
@@ -462,13 +459,13 @@ namespace LdAddon
                             lcSql = lcSql + " select " + lcPrefix216 + " c.clientcode clientcode,  nvl(c.name,c.clientcode) description";
                             lcSql += " from   accountmaster a,clientmaster c,bankbranch bb,clientdetails_ekyc ce,presettlementdetails2 f";
                             lcSql += " where  a.clicode=c.clicode";
-                            lcSql += " and a.clicode=f.clicode and bb.acnobank and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
+                            lcSql += " and a.clicode=f.clicode and bb.acnobank=1 and bb.bankcode=ce.bank_code  and bb.branchcode = ce.branch_code  and ce.clicode=a.clicode";
                             lcSql += " AND f.transactionstatus in ('B', 'S') AND f.broker_wfbranchcode = a.branchcode";
                             lcSql = lcSql + " and f.firmnumber='" + loLdcommon.gcFirmnumber + "'" + lcExchangeclause;
                             lcSql = lcSql + " " + tcMainstring + " and c.firmnumber='" + loLdcommon.gcFirmnumber + "' and a.firmnumber=c.firmnumber" + lcBranchidclause;
                             lcSql += " and f.dpcode = a.dpcode and f.dpid = a.dpid";
                             lcSql = lcSql + lcMaxDateCheck216 + " AND f.settlementnumber < (Select Max(settlementnumber || extended) from presettlementdetails2 s where s.firmnumber=f.firmnumber and s.dpcode=f.dpcode AND s.dpid=f.dpid AND s.isin=f.isin)";
-                            lcSql = lcSql + " and f.correctionserialnumberdate <= '" + tdUptodate.ToString("dd-MMM-yyyy") + "'";
+                            lcSql = lcSql + " and f.correctionserialnumberdate <= '" + tdMarketdate.ToString("dd-MMM-yyyy") + "'";
                             lcSql = lcSql + " and f.financialyear = " + loLdcommon.gnFinancialyear + " ";
                             lcSql = lcSql + " and f.tradedate >= '" + tdIllstartdate.ToString("dd-MMM-yyyy") + "'";
                             lcSql += " and f.billflag = '1' ";

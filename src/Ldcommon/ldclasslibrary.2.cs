@@ -93,19 +93,19 @@ namespace Ldcommon
 								// Items for selections that read index [1] must contain a comma;
 								// an item with no comma throws IndexOutOfRangeException, which
 								// this method does not catch.
-								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_0{0}</UPPER_VALUE>{1}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
+								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_0{0}</UPPER_VALUE>{1}<LOWER_VALUE>VAL_0{0}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
 							else
 							{
-								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_{0}</UPPER_VALUE>{1}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
+								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_{0}</UPPER_VALUE>{1}<LOWER_VALUE>VAL_{0}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
 						
 							break;}
 						case 2 :{
 							if(Firstvar == true)
 							{
-								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_0{0}</UPPER_VALUE>{1}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
+								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_0{0}</UPPER_VALUE>{1}<LOWER_VALUE>VAL_0{0}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
 							else
 							{
-								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_{0}</UPPER_VALUE>{1}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
+								InputString=InputString + string.Format("<{0}>{1}<UPPER_VALUE>VAL_{0}</UPPER_VALUE>{1}<LOWER_VALUE>VAL_{0}</LOWER_VALUE>{1}</{0}>",var.Split(',')[0],var.Split(',')[1]);}
 						
 							break;}
 						case 3 :{
@@ -149,7 +149,7 @@ namespace Ldcommon
 								InputString=InputString + string.Format("<PROFIT_VAL_0{0}/>",var.Split(',')[0]);}
 							else
 							{
-								InputString=InputString + string.Format("<PROFIT_VAL_0{0}/>",var.Split(',')[0]);}
+								InputString=InputString + string.Format("<PROFIT_VAL_{0}/>",var.Split(',')[0]);}
 							break;}
 						case 8 :{
 							if(Firstvar == true)

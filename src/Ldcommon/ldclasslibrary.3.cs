@@ -129,10 +129,8 @@ namespace Ldcommon
                         return emResult;
                 }
 
-                // laTbcode still refers to the caller's toDbfalias, so this empties the rows of
-                // the table the caller passed in. Any code that reaches this line leaves that
-                // table with no rows, including codes the second switch does not list.
-                laTbcode.Clear();
+                // A new working table, so the caller's toDbfalias keeps its rows.
+                laTbcode = new DataTable();
 
                 // From here on the lookup uses the second table, which must have a CSCRIPCODE
                 // column for Select and a CDESC column for the switch below.

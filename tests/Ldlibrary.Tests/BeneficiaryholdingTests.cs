@@ -13,20 +13,22 @@ namespace Ldlibrary.Tests
         public BeneficiaryholdingTests()
         {
             Database.Execute("delete from clientmaster", "delete from accountmaster", "delete from bankbranch",
-                "delete from clientdetails_ekyc", "delete from clientholding",
-                "insert into bankbranch values ('B1', 'BR1', true)");
-            AddClient("K1", "C1", "Client One", "0100", "ID1", 10);
-            AddClient("K2", "C2", "Client Two", "0200", "ID2", 0);
+                "delete from clientdetails_ekyc", "delete from clientholding", "delete from mshareholding2",
+                "delete from msharesettlement", "insert into bankbranch values ('B1', 'BR1', 1)");
+            AddClient("K1", "C1", "Client One", "0100", "ID1", 10, "NSE");
+            AddClient("K2", "C2", "Client Two", "0200", "ID2", 0, "BSE");
             moSession = Database.Session();
         }
 
-        private static void AddClient(string tcClicode, string tcClientcode, string tcName, string tcBranch, string tcDpid, int tnHolding)
+        private static void AddClient(string tcClicode, string tcClientcode, string tcName, string tcBranch, string tcDpid, int tnHolding, string tcExchange)
         {
             Database.Execute(
                 "insert into clientmaster values ('1', '" + tcClicode + "', '" + tcClientcode + "', '" + tcName + "', 1, 'ind')",
                 "insert into accountmaster (firmnumber, clicode, clientcode, dpcode, dpid, branchcode) values ('1', '" + tcClicode + "', '" + tcClientcode + "', 'DP1', '" + tcDpid + "', '" + tcBranch + "')",
                 "insert into clientdetails_ekyc values ('" + tcClicode + "', 'B1', 'BR1')",
-                "insert into clientholding values ('1', '" + tcClicode + "', '" + tcClientcode + "', 'DP1', '" + tcDpid + "', 'ISIN1', 'd', 'N', '01-Dec-2026', " + tnHolding + ")");
+                "insert into clientholding values ('1', '" + tcClicode + "', '" + tcClientcode + "', 'DP1', '" + tcDpid + "', 'ISIN1', 'd', 'N', '01-Dec-2026', " + tnHolding + ", '" + tcExchange + "')",
+                "insert into mshareholding2 values ('1', '" + tcClicode + "', '" + tcClientcode + "', 'DP1', '" + tcDpid + "', 'ISIN1', '01-Dec-2026', 5, '" + tcExchange + "')",
+                "insert into msharesettlement values ('1', '" + tcClicode + "', '" + tcClientcode + "', 'DP1', '" + tcDpid + "', 'ISIN1', '01-Dec-2026', 'S1', 'd', 'N', '01-Dec-2026', " + tnHolding + ", '" + tcExchange + "')");
         }
 
         private DataTable Run(int tnAngle, string tcDpcode = null, string tcDpid = null, int tnEntireexchange = 1, string tcExchangecode = "")
@@ -84,13 +86,23 @@ namespace Ldlibrary.Tests
         }
 
         [Theory]
-        [InlineData(4, 1, "", "Error : ORA-01719: ")]
-        [InlineData(5, 0, "NSE,BSE", "Error : 42P01: missing FROM-clause entry for table \"e\"")]
-        public void beneficiaryholding_sql_that_oracle_refuses_ends_in_the_error_path(int tnAngle, int tnEntireexchange, string tcExchangecode, string tcReason)
+        [InlineData(3, 1, "", "DP1", "ID1", "C1")]
+        [InlineData(4, 1, "", null, null, "C1,C2")]
+        [InlineData(4, 0, "BSE", null, null, "C2")]
+        [InlineData(4, 0, "NSE,BSE", null, null, "C1,C2")]
+        [InlineData(8, 1, "", null, null, "K2 DP1 ID2")]
+        [InlineData(9, 1, "", null, null, "C1")]
+        public void beneficiaryholding_angles_list_the_holders_of_the_chosen_exchanges(int tnAngle, int tnEntireexchange, string tcExchangecode, string tcDpcode, string tcDpid, string tcExpected)
         {
-            moSession.gcUserid = "angle" + tnAngle;
+            Assert.Equal(tcExpected, string.Join(",", Codes(Run(tnAngle, tcDpcode, tcDpid, tnEntireexchange, tcExchangecode))));
+        }
 
-            Database.AssertErrorPath(Run(tnAngle, null, null, tnEntireexchange, tcExchangecode), moSession, tcReason, null, null);
+        [Fact]
+        public void beneficiaryholding_sql_that_the_database_refuses_ends_in_the_error_path()
+        {
+            moSession.gcUserid = "angle99";
+
+            Database.AssertErrorPath(Run(99), moSession, "Error : ", null, null);
         }
     }
 }

@@ -24,12 +24,12 @@ namespace Ldlibrary.Tests
         }
 
         [Theory]
-        [InlineData(1, "<STOP_LOSS_ELEMENT><A>x<UPPER_VALUE>VAL_0A</UPPER_VALUE>x</LOWER_VALUE>x</A><B>y<UPPER_VALUE>VAL_B</UPPER_VALUE>y</LOWER_VALUE>y</B></STOP_LOSS_ELEMENT>")]
+        [InlineData(1, "<STOP_LOSS_ELEMENT><A>x<UPPER_VALUE>VAL_0A</UPPER_VALUE>x<LOWER_VALUE>VAL_0A</LOWER_VALUE>x</A><B>y<UPPER_VALUE>VAL_B</UPPER_VALUE>y<LOWER_VALUE>VAL_B</LOWER_VALUE>y</B></STOP_LOSS_ELEMENT>")]
         [InlineData(3, "<STOP_LOSS_ELEMENT><A>x<UPPER_VAL_0A/>x<LOWER_VAL_0A/>x</A><B>y<UPPER_VAL_B/>y<LOWER_VAL_B/>y</B></STOP_LOSS_ELEMENT>")]
         [InlineData(4, "<STOP_LOSS_ELEMENT><STOP_LOSS_0A/><STOP_LOSS_B/></STOP_LOSS_ELEMENT>")]
         [InlineData(5, "<TARGET_ELEMENT><TARGET_0A/><TARGET_B/></TARGET_ELEMENT>")]
         [InlineData(6, "<PROTECTIVE_STOP_ELEMENT><PROTECTIVE_STOP_0A/><PROTECTIVE_STOP_B/></PROTECTIVE_STOP_ELEMENT>")]
-        [InlineData(7, "<TRADETYPE_VALUE><PROFIT_VAL_0A/><PROFIT_VAL_0B/></TRADETYPE_VALUE>")]
+        [InlineData(7, "<TRADETYPE_VALUE><PROFIT_VAL_0A/><PROFIT_VAL_B/></TRADETYPE_VALUE>")]
         [InlineData(9, "<STOP_LOSS_ELEMENT><CashValues_0A>x<DISCOUNT/>x<PROFIT_LOSS_VALUE/>x<PROFIT_LOSS_VALUE_IN_CASH/>x</CashValues_0A><CashValues_B>y<DISCOUNT/>y<PROFIT_LOSS_VALUE/>y<PROFIT_LOSS_VALUE_IN_CASH/>y</CashValues_B></STOP_LOSS_ELEMENT>")]
         [InlineData(99, "<STOP_LOSS_ELEMENT></STOP_LOSS_ELEMENT>")]
         public void Inputstringsplitter_wraps_one_element_per_non_blank_item(int tnSelection, string tcExpected)
@@ -81,6 +81,7 @@ namespace Ldlibrary.Tests
 
             Assert.Equal(" thai name ", moSession.getdescription(" C1017 ", loFirst, loSecond));
             Assert.Equal("scrip one", moSession.getdescription("C1001", loFirst, loSecond));
+            Assert.Equal(1, loFirst.Rows.Count);
             Assert.Equal("", moSession.getdescription("C1017", new DataTable(), loSecond));
             Assert.Equal("", moSession.gcErrormessage);
         }
