@@ -128,13 +128,13 @@ namespace Resources
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 if (!string.IsNullOrEmpty(queryType))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296060);
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296087);
@@ -162,13 +162,13 @@ namespace Resources
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 if (!string.IsNullOrEmpty(queryType))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299520);
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299541);
@@ -192,16 +192,16 @@ namespace Resources
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301195);
                 sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301359);
                 if (!string.IsNullOrEmpty(queryType))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1301525) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301525) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 if (!string.IsNullOrEmpty(filter4))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1301616) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301616) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
                 }
                 Adapter = new OracleDataAdapter(sql, Connection);
                 int filled = Adapter.Fill(table);
@@ -344,7 +344,7 @@ namespace Resources
                     {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
                     }
                 }
-                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                Message += System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
                 if (Connection.State == System.Data.ConnectionState.Open)
                 {   Connection.Close();
                 }

@@ -66,6 +66,7 @@ namespace Ldlibrary.Tests
             loTodo.Connection.ConnectionString = Database.ConnectionString;
             loTodo.Connection.Open();
             Assert.Null(loTodo.QueryWorkItems("open", "", "", ""));
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(loTodo.Adapter.SelectCommand.CommandText, "open").Count);
             loTodo.Connection.Open();
             Assert.Null(loTodo.QueryByCategory("open", "law"));
             loTodo.WriteErrorLog("QueryByCategory", Environment.StackTrace, loTodo.Message, loTodo.UserId, "");
