@@ -69,12 +69,12 @@ namespace financialstatement
 
                 if (tnIgnorestartdate == 1 )
                 {
-                    lcWhere2 = "(a.glm_trxdte <= to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','DD/Mon/yyyy'))";
+                    lcWhere2 = "(a.glm_trxdte <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))";
                 }
                 else 
                 {
-                    lcWhere2 = "(a.glm_trxdte >= to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','DD/Mon/yyyy')" + " and " + "a.glm_trxdte <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','DD/Mon/yyyy'))"; ;
-                    lcWhere3 = "(a.glm_trxdte < to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','DD/Mon/yyyy'))";
+                    lcWhere2 = "(a.glm_trxdte >= to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy')" + " and " + "a.glm_trxdte <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))"; ;
+                    lcWhere3 = "(a.glm_trxdte < to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))";
                 }
 
                 if (tnIgnorefirmnumber == 0)
@@ -148,11 +148,15 @@ namespace financialstatement
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcssbranchho = lcssbranchho + ")";
+                                }
                             }
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
                             {
 
-                                lcssfirmho = lcssfirmho + "SELECT Cxn_Branch FROM Tmbranch WHERE Cxn_Subbranch in (";
+                                lcssfirmho = lcssfirmho + "SELECT Cxn_Firmno FROM Tmfirm WHERE Cxn_Firmno in (";
                                 for (int lnI = 0; lnI <= loLdcommon.gaSubbranchcode.Length - 1; lnI++)
                                 {
                                     string lcSubbranchcode = (loLdcommon.gaSubbranchcode[lnI] ?? string.Empty).Replace("'", "''");
@@ -193,7 +197,7 @@ namespace financialstatement
                                     {
                                         if (loLdcommon.gaSubbranchcode[lnI + 1].Trim() != string.Empty)
                                         {
-                                            lcssfirmho = lcssfirmho + ",";
+                                            lcssfirmho = lcssfirmho + " union ";
                                         }
                                         else
                                         {
@@ -201,6 +205,10 @@ namespace financialstatement
 
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcssfirmho = lcssfirmho + ")";
                                     }
 
                                 }

@@ -28,6 +28,33 @@ namespace Ldlibrary.Tests
         }
 
         [Fact]
+        public void getFinancialstatement_filters_up_to_the_end_date_and_closes_the_sub_branch_lists()
+        {
+            moSession.gcUserid = "statement";
+            moSession.gcBranchid = "H01";
+            moSession.gnSubho = 1;
+            moSession.gaSubbranchho = new[] { "H1", "H2" };
+            moSession.gnFamilyfilter = 1;
+            moSession.gaSubbranchcode = new[] { "F1", "F2" };
+            System.Globalization.CultureInfo loCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try
+            {
+                AssertErrorPath(new financialstatement.financestmt().getFinancialstatement(gdStart, gdEnd, 0, 3, 1, "", "", "", "", 1, 0, 0, "", 0, "", "1", moSession));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = loCulture;
+            }
+
+            string lcLog = Database.ErrorLog();
+            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: statement"));
+            Assert.Contains("(a.glm_trxdte <= to_date('31/Mar/2027','DD/Mon/yyyy'))", lcEntry);
+            Assert.Contains("Cxn_Subbranch in ('H1','H2') ", lcEntry);
+            Assert.Contains("SELECT Cxn_Firmno FROM Tmfirm WHERE Cxn_Firmno in (select Cxn_Firmno from Tmfirm where Cxn_Famno = 'F1' union select Cxn_Firmno from Tmfirm where Cxn_Famno = 'F2')", lcEntry);
+        }
+
+        [Fact]
         public void getCurrentandfuturedrcr()
         {
             AssertErrorPath(moFinadetails.getCurrentandfuturedrcr(gdStart, gdEnd, 0, 1, 1, "", "", "", "", gdEnd, 0, "", "1", "", 1, "", 1, "", 1, "", 1, "", moSession));
