@@ -137,9 +137,3 @@ begin
     return '|' || coalesce(lcCash, '') || '|' || coalesce(lcMulticash, '');
 end
 $$;
--- Oracle's to_number takes a date through its implicit conversion to text; PostgreSQL's has no
--- such form.
-create function to_number(tdValue timestamp, tcFormat text) returns numeric
-language sql immutable as $$
-    select pg_catalog.to_number(pg_catalog.to_char(tdValue, 'DD-MON-YY'), tcFormat)
-$$;

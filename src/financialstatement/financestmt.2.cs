@@ -200,13 +200,13 @@ namespace financialstatement
                         loSql += " (nvl(b.fno_f_o_margin, 0) - nvl(b.f_o_margin, 0)) f_o_margin, decode(sign(nvl(b.fno_realised,0)),-1,round(abs(nvl(b.fno_realised,0)),0)*-1) fno_realised, decode(sign(nvl(b.fno_unrealised,0)),-1,round(abs(nvl(b.fno_unrealised,0)),0)*-1) fno_unrealised,";
                         loSql += " decode(sign(nvl(b.commodity_realised, 0)),-1,round(abs(nvl(b.commodity_realised, 0)),0)*-1) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)),-1,round(abs(nvl(b.commodity_unrealised, 0)),0)*-1) commodity_unrealised, decode(sign(nvl(b.commodity_mtm, 0)),-1,round(abs(nvl(b.commodity_mtm, 0)),0)*-1) commodity_mtm,";
                         loSql += " v.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
-                        loSql += "b.fno_usance_dpbal,b.realised,b.fno_realised1,b.unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
+                        loSql += "b.fno_usance_dpbal,b.realised,b.fno_realised1,b.unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
                         loSql += "  v.bank_impsaccno, v.bank_ifsc_code |";
                         loSql += "|' - '|| v.bank_branch_name bank_ifsc_code ";
                         loSql += ", v.bank_address, abcd.refhocode branchhocode ";
                         loSql += ", v.demat_acc_no demat_acc_no";
                         loSql += ", NVL(v.demat_dp_id, '-') demat_dp_id";
-                        loSql += ", to_number(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
+                        loSql += ", to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
                         loSql += ", v.dp_name";
                         if (tnAngleselection == 101)
                         {
@@ -218,19 +218,22 @@ namespace financialstatement
                             loSql += ", NVL(CIF.zip, '-') zip";
                             loSql = loSql + ", abcd.cutcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) cutoffcode, (nvl(a.CASH,0)+nvl(b.CASH,0)+nvl(c.CASH,0)+nvl(d.CASH,0)) cashtotal";
                         }
-                        loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF " + lcExchangetablename;
+                        loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, abcd, " + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + " CIF " + lcExchangetablename + (tnAngleselection == 101 ? ", broker.user_login_account L" : "");
                         loSql = loSql + " where (abcd.refhocode=refcode) and (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+))";
                         if (string.IsNullOrEmpty(tcClientFilter))
                         {
                             loSql = loSql + " and (trim(b.clientcode)||'|'||trim(c.clientcode)||'|'||trim(d.clientcode)=abcd.cutcode ||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode))";
                             loSql = loSql + " and CIF.clientcode(+) = v.clientcode ";
                             loSql = loSql + " and ((abcd.cutcode||cut_cd('" + loLdcommon.gcFirmnumber + "',a.clientcode))!='0|0|0')";
-
-                            loSql = loSql + " and (c2.username = c1.branchcode) and (decode(a.clientcode, " + tcMainstring + ", 'A', a.clientcode) = '" + lcClientfilter + "')";
+                            loSql = loSql + " and (c2.username = c1.branchcode)";
+                        }
+                        else
+                        {
+                            loSql = loSql + " and (decode(a.clientcode, :mainstring, 'A', a.clientcode) = '" + lcClientfilter + "')";
                         }
                         if (tnAngleselection == 101)
                         {
-                            loSql = loSql + " and abcd.clientcode = L.clientcode and L.ctg=" + tcMainstring;
+                            loSql = loSql + " and abcd.clientcode = L.clientcode and L.ctg=:mainstring";
                         }
                         loSql = loSql + " and (show_horho = 1) and (c2.firm_no = " + loLdcommon.gcFirmnumber + ")";
                         loSql = loSql + " and (NVL(a.usance_collbal,0) +NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0 )";
@@ -247,7 +250,7 @@ namespace financialstatement
 
                         if (tnSortorder == 1)
                         {
-                            loSql = loSql + ")  select  distinct a.eff_date, a.clientcode, a.short_name, a.username, a.deladdr, a.usrhoname, a.mgfamilycode, a.phone1, a.emailaddr1, a.entity_type_code, a.dp, a.pan, a.share_value, a.cash, a.interest_obligation, a.f_o_margin, a.fno_realised, a.fno_unrealised, a.commodity_realised, a.commodity_unrealised, a.commodity_mtm, a.active_flag,a.usance_collbal,a.usance_dpbal,a.fno_usance_collbal,a.fno_usance_dpbal,a.realised,a.unrealised,a.fno_realised1,a.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, a.branchhocode, a.demat_acc_no, a.demat_dp_id, a.client_since" + (tnAngleselection == 101 ? ", a.loginid" : "") + (string.IsNullOrEmpty(tcClientFilter) ? ",a.city_desc,a.state_desc, zip,cutoffcode,cashtotal, a.dp_name" : "") + " from abc order by a.clientcode";
+                            loSql = loSql + ")  select  distinct a.eff_date, a.clientcode, a.short_name, a.username, a.deladdr, a.usrhoname, a.mgfamilycode, a.phone1, a.emailaddr1, a.entity_type_code, a.dp, a.pan, a.share_value, a.cash, a.interest_obligation, a.f_o_margin, a.fno_realised, a.fno_unrealised, a.commodity_realised, a.commodity_unrealised, a.commodity_mtm, a.active_flag,a.usance_collbal,a.usance_dpbal,a.fno_usance_collbal,a.fno_usance_dpbal,a.realised,a.unrealised,a.fno_realised1,a.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, a.branchhocode, a.demat_acc_no, a.demat_dp_id, a.client_since" + (tnAngleselection == 101 ? ", a.loginid" : "") + (string.IsNullOrEmpty(tcClientFilter) ? ",a.city_desc,a.state_desc, zip,cutoffcode,cashtotal, a.dp_name" : "") + " from abc a order by a.clientcode";
 
                         }
                         else
@@ -263,11 +266,11 @@ namespace financialstatement
                             loSql += "decode(sign(nvl(b.fno_realised,0)),-1,round(abs(nvl(b.fno_realised,0)),0)*-1) fno_realised, decode(sign(nvl(b.fno_unrealised,0)),-1,round(abs(nvl(b.fno_unrealised,0)),0)*-1) fno_unrealised,";
                             loSql += "decode(sign(nvl(b.commodity_realised, 0)),-1,round(abs(nvl(b.commodity_realised, 0)),0)*-1) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)),-1,round(abs(nvl(b.commodity_unrealised, 0)),0)*-1) commodity_unrealised, decode(sign(nvl(b.commodity_mtm, 0)),-1,round(abs(nvl(b.commodity_mtm, 0)),0)*-1) commodity_mtm,";
                             loSql += " v.active_flag,a.interbranch_collbal,a.interbranch_dpbal,b.fno_interbranch_collbal,";
-                            loSql += "b.fno_interbranch_dpbal,b.interbranch_realised,b.fno_realised1,b.interbranch_unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
+                            loSql += "b.fno_interbranch_dpbal,b.interbranch_realised,b.fno_realised1,b.interbranch_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
                             loSql += "v.bank_impsaccno,v.bank_ifsc_code,v.bank_address, abcd.refhocode branchhocode ";
                             loSql += ", v.demat_acc_no demat_acc_no ";
                             loSql += ", NVL(v.demat_dp_id, '-') demat_dp_id";
-                            loSql += ", to_number(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
+                            loSql += ", to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
                             loSql += ", v.dp_name ";
                             if (string.IsNullOrEmpty(tcClientFilter))
                             {
@@ -280,10 +283,13 @@ namespace financialstatement
                             if (string.IsNullOrEmpty(tcClientFilter))
                             {
                                 loSql = loSql + " and (a.clientcode = b.clientcode(+))";
-                                loSql = loSql + " and (trim(b.clientcode) = trim(abcd.cutcode) ||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) and (c2.username = c1.branchcode)";
-                                loSql = loSql + " and (decode(a.clientcode, " + tcMainstring + ", 'A', a.clientcode) = '" + lcClientfilter + "')";
+                                loSql = loSql + " and (trim(b.clientcode) = trim(abcd.cutcode) ||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode)) and (c2.username = c1.branchcode)";
                                 loSql = loSql + " and CIF.clientcode(+) = v.clientcode ";
                                 loSql = loSql + " and ((abcd.cutcode||cut_cd('" + loLdcommon.gcFirmnumber + "',a.clientcode))!='0|0|0')";
+                            }
+                            else
+                            {
+                                loSql = loSql + " and (decode(a.clientcode, :mainstring, 'A', a.clientcode) = '" + lcClientfilter + "')";
                             }
                             loSql += " and (show_horho = 1) and (c2.firm_no = " + loLdcommon.gcFirmnumber + ")";
                             loSql += " and(NVL(a.interbranch_collbal, 0) + NVL(a.interbranch_dpbal, 0)!=0 or NVL(b.fno_interbranch_collbal, 0) + NVL(b.fno_interbranch_dpbal,0)!=0 or NVL(a.cash, 0)!= 0)";
@@ -315,7 +321,7 @@ namespace financialstatement
                     case 3:
                     case 103:
                         {
-                            loSql = "With abc as (select v.clientcode from dpSummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'" + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + " and (NVL(a.usance_collbal,0)+NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0)";
+                            loSql = "With abc as (select v.clientcode from dpSummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'" + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + " and (NVL(a.usance_collbal,0)+NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0)";
                             if (tnOnlyclients == 1)
                             {
                                 loSql = loSql + " and (nvl(v.client_type,'C') = 'C')";
@@ -335,7 +341,7 @@ namespace financialstatement
                             loSql += ",v.bank_address ";
                             loSql += ",v.demat_acc_no demat_acc_no ";
                             loSql += ",NVL(v.demat_dp_id, '-') demat_dp_id";
-                            loSql += ", to_number(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
+                            loSql += ", to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since ";
                             loSql += ", v.dp_name";
                             if (tnAngleselection == 103)
                             {
@@ -352,10 +358,10 @@ namespace financialstatement
                             loSql = loSql + " and ((c1.branchcode||cut_cd('" + loLdcommon.gcFirmnumber + "',a.clientcode))!='0|0|0')";
 
                             loSql += " and (c2.username = c1.branchcode)";
-                            loSql = loSql + " and (decode(a.clientcode, " + tcMainstring + ", 'A', a.clientcode) = '" + lcClientfilter + "')";
+                            loSql = loSql + " and (decode(a.clientcode, :mainstring, 'A', a.clientcode) = '" + lcClientfilter + "')";
                             if (tnAngleselection == 103)
                             {
-                                loSql = loSql + " and v.clientcode = L.clientcode and L.ctg=" + tcMainstring;
+                                loSql = loSql + " and v.clientcode = L.clientcode and L.ctg=:mainstring";
                             }
                             loSql += " and c1.branchcode='" + lcClientfilter + "'";
                             loSql += lcSubbranchho;
@@ -375,8 +381,8 @@ namespace financialstatement
                             if (tnSortorder == 1)
                             {
                                 loSql = loSql + ")  select  distinct v.eff_date, v.clientcode, v.short_name, v.username, v.deladdr, v.usrhoname, v.mgfamilycode, v.phone1, v.emailaddr1, v.entity_type_code, v.dp, v.pan, v.share_value, v.cash, v.interest_obligation, v.f_o_margin, v.fno_realised, v.fno_unrealised, v.commodity_realised, v.commodity_unrealised, v.commodity_mtm, v.active_flag,v.usance_collbal,v.usance_dpbal,v.fno_usance_collbal,v.fno_usance_dpbal,v.realised,v.unrealised,v.fno_realised2 fno_realised1, v.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,v.bank_impsaccno,v.bank_ifsc_code, v.bank_address, v.demat_acc_no, v.demat_dp_id, v.client_since" + (tnAngleselection == 103 ? ", v.loginid" : "") + (string.IsNullOrEmpty(tcClientFilter) ? ",city_desc,state_desc, zip, cutoffcode,cashtotal, dp_name" : "") + " from abc v,(";
-                                loSql = loSql + "select  a.clientcode, a.eff_date, a.short_name, c2.username, a.deladdr, c1.usrhoname, a.mgfamilycode, c1.phone1, c1.emailaddr1, a.entity_type_code,";
-                                loSql += " a.dp, a.pan, (nvl(b.fnoprevinvestibility, 0) - decode(sign(nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) -nvl(b.cash,";
+                                loSql = loSql + "select  a.clientcode, v.eff_date, v.short_name, c2.username, v.deladdr, c1.usrhoname, v.mgfamilycode, c1.phone1, c1.emailaddr1, v.entity_type_code,";
+                                loSql += " v.dp, v.pan, (nvl(b.fnoprevinvestibility, 0) - decode(sign(nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) -nvl(b.cash,";
                                 loSql += " 0)),1, nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) - nvl(b.cash, 0), 0)) share_value,";
                                 loSql += " decode(sign(nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)),";
                                 loSql += " -1, -1 * (nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)), nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)) cash, (nvl(b.fnointerest_obligation, 0) - nvl(b.interest_obligation, 0)) interest_obligation,";
@@ -384,11 +390,11 @@ namespace financialstatement
                                 loSql += " decode(sign(nvl(b.fno_realised,0)),-1,round(abs(nvl(b.fno_realised,0)),0)*-1,nvl(b.fno_realised,0)) fno_realised, ";
                                 loSql += " decode(sign(nvl(b.fno_unrealised,0)),-1,round(abs(nvl(b.fno_unrealised,0)),0)*-1,nvl(b.fno_unrealised,0)) fno_unrealised,";
                                 loSql += " decode(sign(nvl(b.commodity_realised, 0)),-1,round(abs(nvl(b.commodity_realised, 0)),0)*-1,nvl(b.commodity_realised, 0)) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)),-1,round(abs(nvl(b.commodity_unrealised, 0)),0)*-1,nvl(b.commodity_unrealised, 0)) commodity_unrealised, decode(sign(nvl(b.commodity_mtm, 0)),-1,round(abs(nvl(b.commodity_mtm, 0)),0)*-1,nvl(b.commodity_mtm, 0)) commodity_mtm,";
-                                loSql += " a.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
-                                loSql += " b.fno_usance_dpbal, b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,";
-                                loSql += " a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, demat_acc_no, demat_dp_id, to_number(nvl(a.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, a.dp_name";
-                                loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster a ";
-                                loSql = loSql + " where (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'";
+                                loSql += " v.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
+                                loSql += " b.fno_usance_dpbal, b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
+                                loSql += " v.bank_impsaccno,v.bank_ifsc_code, v.bank_address, demat_acc_no, demat_dp_id, to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
+                                loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2 ";
+                                loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'";
 
                                 loSql = loSql + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + (tnParticularexchange == 1 ? " and clientcode=a.clientcode" : "") + " and (NVL(a.usance_collbal,0)+NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0)";
                                 if (tnOnlyclients == 1)
@@ -411,8 +417,8 @@ namespace financialstatement
                                     loSql = loSql + " ,city_desc,state_desc, zip, cutoffcode,cashtotal";
                                 }
                                 loSql = loSql + " from (";
-                                loSql = loSql + "select  a.clientcode, a.eff_date, a.short_name, c2.username, a.deladdr, c1.usrhoname, a.mgfamilycode, c1.phone1, c1.emailaddr1, a.entity_type_code,";
-                                loSql += " a.dp, a.pan, (nvl(b.fnoprevinvestibility, 0) - decode(sign(nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) -nvl(b.cash,";
+                                loSql = loSql + "select  a.clientcode, v.eff_date, v.short_name, c2.username, v.deladdr, c1.usrhoname, v.mgfamilycode, c1.phone1, c1.emailaddr1, v.entity_type_code,";
+                                loSql += " v.dp, v.pan, (nvl(b.fnoprevinvestibility, 0) - decode(sign(nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) -nvl(b.cash,";
                                 loSql += " 0)),1, nvl(a.usance_dpbal, 0) + nvl(b.usance_dpbal, 0) + nvl(b.usance_collbal, 0) - nvl(b.fnoprevinvestibility, 0) - nvl(b.cash, 0), 0)) share_value,";
                                 loSql += " decode(sign(nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)),";
                                 loSql = loSql + "-1, -1 * (nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)), nvl(a.cash, 0) + nvl(b.cash, 0) + nvl(c.cash, 0) + nvl(d.cash, 0)) cash, (nvl(b.fnointerest_obligation, 0) - nvl(b.interest_obligation, 0)) interest_obligation,";
@@ -420,15 +426,15 @@ namespace financialstatement
                                 loSql += " decode(sign(nvl(b.fno_realised,0)),-1,round(abs(nvl(b.fno_realised,0)),0)*-1,nvl(b.fno_realised,0)) fno_realised, ";
                                 loSql += " decode(sign(nvl(b.fno_unrealised,0)),-1,round(abs(nvl(b.fno_unrealised,0)),0)*-1,nvl(b.fno_unrealised,0)) fno_unrealised,";
                                 loSql += " decode(sign(nvl(b.commodity_realised, 0)),-1,round(abs(nvl(b.commodity_realised, 0)),0)*-1,nvl(b.commodity_realised, 0)) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)),-1,round(abs(nvl(b.commodity_unrealised, 0)),0)*-1,nvl(b.commodity_unrealised, 0)) commodity_unrealised, decode(sign(nvl(b.commodity_mtm, 0)),-1,round(abs(nvl(b.commodity_mtm, 0)),0)*-1,nvl(b.commodity_mtm, 0)) commodity_mtm,";
-                                loSql += " a.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
-                                loSql += " b.fno_usance_dpbal, b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,a.personal_account_code, a.corporate_identity_number,a.mobile_number,a.emailaddr2,a.email_id,a.bank_ac_no,a.bankname,";
-                                loSql += " a.bank_impsaccno,a.bank_ifsc_code, a.bank_address, demat_acc_no, demat_dp_id, to_number(nvl(a.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, a.dp_name";
-                                loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster a ";
+                                loSql += " v.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
+                                loSql += " b.fno_usance_dpbal, b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
+                                loSql += " v.bank_impsaccno,v.bank_ifsc_code, v.bank_address, demat_acc_no, demat_dp_id, to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
+                                loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2 ";
                                 if (string.IsNullOrEmpty(tcClientFilter))
                                 {
                                     loSql = loSql + ", (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF ";
                                 }
-                                loSql = loSql + " where (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'";
+                                loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'";
                                 if (string.IsNullOrEmpty(tcClientFilter))
                                 {
                                     loSql = loSql + " and CIF.clientcode(+) = a.clientcode ";
@@ -457,13 +463,13 @@ namespace financialstatement
                                     loSql = loSql + ", broker.user_login_account L ";
                                 }
 
-                                loSql = loSql + " where v.clientcode=a.clientcode " + tcMainstring + " " + (tnAngleselection == 103 ? "= L.clientcode and L.ctg=" + tcMainstring : "") + " order by v.share_value+v.cash+v.interest_obligation+v.f_o_margin+v.commodity_mtm+abs(v.fno_realised+v.fno_unrealised+v.commodity_realised+v.commodity_unrealised) desc,v.clientcode";
+                                loSql = loSql + " where v.clientcode=a.clientcode " + (tnAngleselection == 103 ? "and v.clientcode = L.clientcode and L.ctg=:mainstring" : "") + " order by v.share_value+v.cash+v.interest_obligation+v.f_o_margin+v.commodity_mtm+abs(v.fno_realised+v.fno_unrealised+v.commodity_realised+v.commodity_unrealised) desc,v.clientcode";
                             }
                             break;
                         }
                     case 4:
                         {
-                            loSql = "With abc as (select v.clientcode from dpSummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'" + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + " and (NVL(a.usance_collbal,0)+NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0)";
+                            loSql = "With abc as (select v.clientcode from dpSummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b, cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, broker.clientpasmaster c1, broker.admin_users c2, (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'" + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + " and (NVL(a.usance_collbal,0)+NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0)";
                             if (tnOnlyclients == 1)
                             {
                                 loSql = loSql + " and (nvl(v.client_type,'C') = 'C')";
@@ -478,11 +484,11 @@ namespace financialstatement
                                 " decode(sign(nvl(b.commodity_realised, 0)), -1, round(abs(nvl(b.commodity_realised, 0)), 0) * -1, nvl(b.commodity_realised, 0)) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)), -1, round(abs(nvl(b.commodity_unrealised, 0)), 0) * -1, nvl(b.commodity_unrealised, 0)) commodity_unrealised, decode(sign(nvl(b.commodity_mtm,0)),-1,round(abs(nvl(b.commodity_mtm,0)),0)*-1,nvl(b.commodity_mtm,0)) commodity_mtm,";
                             loSql += " v.active_flag, a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
                             loSql += "b.fno_usance_dpbal,b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
-                            loSql += "v.bank_impsaccno,v.bank_ifsc_code||' - '||v.bank_branch_name bank_ifsc_code,v.bank_address, v.demat_acc_no, NVL(v.demat_dp_id, '-') demat_dp_id, to_number(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
+                            loSql += "v.bank_impsaccno,v.bank_ifsc_code||' - '||v.bank_branch_name bank_ifsc_code,v.bank_address, v.demat_acc_no, NVL(v.demat_dp_id, '-') demat_dp_id, to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
                             loSql = loSql + ", NVL(CIF.city_desc,'-') city_desc, NVL(CIF.state_desc,'-') state_desc ";
                             loSql += ", NVL(CIF.zip, '-') zip, c1.branchcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) cutoffcode, (nvl(a.CASH,0)+nvl(b.CASH,0)+nvl(c.CASH,0)+nvl(d.CASH,0)) cashtotal";
                             loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v, (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF " + (tnParticularexchange == 1 ? lcExchangetablename : "") + ", broker.clientpasmaster c1, broker.admin_users c2";
-                            loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'";
+                            loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'";
 
                             loSql = loSql + lcSubbranchho + " and show_horho = 1 and c2.firm_no = " + loLdcommon.gcFirmnumber + (tnParticularexchange == 1 ? " and clientcode=a.clientcode" : "");
                             loSql = loSql + " and (NVL(a.usance_collbal,0) +NVL(a.usance_dpbal,0)!=0 or NVL(b.fno_usance_collbal,0) + NVL(b.fno_usance_dpbal,0)!=0 or NVL(c.cash,0)!=0 or NVL(d.cash,0)!=0 )";
@@ -516,7 +522,7 @@ namespace financialstatement
                             loSql += " decode(sign(nvl(b.commodity_realised, 0)),-1,round(abs(nvl(b.commodity_realised, 0)),0)*-1,nvl(b.commodity_realised, 0)) commodity_realised,decode(sign(nvl(b.commodity_unrealised, 0)),-1,round(abs(nvl(b.commodity_unrealised, 0)),0)*-1,nvl(b.commodity_unrealised, 0)) commodity_unrealised, decode(sign(nvl(b.commodity_mtm, 0)),-1,round(abs(nvl(b.commodity_mtm, 0)),0)*-1,nvl(b.commodity_mtm, 0)) commodity_mtm,";
                             loSql += " v.active_flag,a.usance_collbal,a.usance_dpbal,b.fno_usance_collbal,";
                             loSql += "b.fno_usance_dpbal,b.realised,b.fno_realised2,b.unrealised,b.fno_unrealised,v.personal_account_code, v.corporate_identity_number,v.mobile_number,v.emailaddr2,v.email_id,v.bank_ac_no,v.bankname,";
-                            loSql += "v.bank_impsaccno,v.bank_ifsc_code||' - '||v.bank_branch_name bank_ifsc_code,v.bank_address, v.demat_acc_no, NVL(v.demat_dp_id, '-') demat_dp_id, to_number(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
+                            loSql += "v.bank_impsaccno,v.bank_ifsc_code||' - '||v.bank_branch_name bank_ifsc_code,v.bank_address, v.demat_acc_no, NVL(v.demat_dp_id, '-') demat_dp_id, to_char(nvl(v.created_on_date,'01-Jan-1956'),'dd-Mon-yyyy') client_since, v.dp_name";
                             loSql = loSql + ", NVL(CIF.city_desc,'-') city_desc, NVL(CIF.state_desc,'-') state_desc ";
                             loSql += ", NVL(CIF.zip, '-') zip, c1.branchcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode) cutoffcode, (nvl(a.CASH,0)+nvl(b.CASH,0)+nvl(c.CASH,0)+nvl(d.CASH,0)) cashtotal";
                             loSql = loSql + " From dpsummaryRT" + loLdcommon.gcFirmnumber + " a,fnosummaryRT" + loLdcommon.gcFirmnumber + " b,cashsummaryRT" + loLdcommon.gcFirmnumber + " c,multicashbalRT" + loLdcommon.gcFirmnumber + " d, Broker.clientdetailmaster v";
@@ -525,7 +531,7 @@ namespace financialstatement
                                 loSql += ", (" + (loLdcommon.gcCompanyid == "23" ? "client_statutory_info_smry" : "CLIENT_SMRY") + ") CIF";
                             }
                             loSql = loSql + " , broker.clientpasmaster c1, broker.admin_users c2";
-                            loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode," + tcMainstring + ",'A',a.clientcode) = '" + lcClientfilter + "'";
+                            loSql = loSql + " where (a.clientcode = v.clientcode) and (a.clientcode = b.clientcode(+)) and (a.clientcode = c.clientcode(+)) and (a.clientcode = d.clientcode(+)) and (c2.username = c1.branchcode) and decode(a.clientcode,:mainstring,'A',a.clientcode) = '" + lcClientfilter + "'";
                             if (string.IsNullOrEmpty(tcClientFilter))
                             {
                                 loSql = loSql + " and (trim(b.clientcode)||'|'||trim(c.clientcode)||'|'||trim(d.clientcode)=a.clientcode||cut_cd(" + loLdcommon.gcFirmnumber + ",a.clientcode))" + "  and CIF.clientcode(+) = v.clientcode  and ((c1.branchcode||cut_cd('" + loLdcommon.gcFirmnumber + "',a.clientcode))!='0|0|0')";
@@ -553,6 +559,11 @@ namespace financialstatement
                         break;
                 }
                 loLdcommon.moDataadapter = new OracleDataAdapter(loSql, loLdcommon.gcConn);
+                if (loSql.Contains(":mainstring"))
+                {
+                    loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add("mainstring", OracleDbType.Varchar2).Value = (object)tcMainstring ?? DBNull.Value;
+                }
                 lnResultcls = loLdcommon.moDataadapter.Fill(loClientinfo);
                 loLdcommon.gcErrormessage = "No of Rows Filled" + loClientinfo.Rows.Count;
 

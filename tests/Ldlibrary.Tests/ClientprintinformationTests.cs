@@ -1,21 +1,46 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Ldlibrary.Tests
 {
     /// <summary>
-    /// Every angle's given SQL is one that Oracle refuses (angle 1 sorted by value, for one, selects
-    /// fno_unrealised twice in its WITH query and then reads it), so these follow the error path.
+    /// Angles 1, 2 and 101 sorted by client run; sorted by value, angle 1 still reads branchhocode from three
+    /// copies of its WITH query without naming one, which Oracle refuses, so it follows the error path.
     /// </summary>
     public class ClientprintinformationTests
     {
         private readonly Ldcommon.ldclasslibrary moSession = Database.Session();
 
-        private DataTable Run()
+        private DataTable Run(int tnAngle = 1, int tnSortorder = 2, string tcMainstring = "a.clientcode")
         {
-            return new financialstatement.financestmt().getClientprintinformation(moSession, "", 2, new DateTime(2026, 1, 1),
-                new DateTime(2026, 12, 31), 0, 1, "a.clientcode", 0, "");
+            return new financialstatement.financestmt().getClientprintinformation(moSession, "", tnSortorder, new DateTime(2026, 1, 1),
+                new DateTime(2026, 12, 31), 0, tnAngle, tcMainstring, 0, "");
+        }
+
+        [Theory]
+        [InlineData(1, "C1")]
+        [InlineData(101, "C1")]
+        [InlineData(2, "")]
+        public void getClientprintinformation_sorted_by_client_lists_the_clients_with_balances(int tnAngle, string tcExpected)
+        {
+            Database.Execute("delete from dpsummaryrt1", "delete from fnosummaryrt1", "delete from cashsummaryrt1", "delete from multicashbalrt1",
+                "delete from broker.clientdetailmaster", "delete from broker.clientpasmaster", "delete from broker.admin_users",
+                "delete from abcd", "delete from broker.user_login_account",
+                "insert into dpsummaryrt1 values ('C1', '01-Dec-2026', 0, 100, 0)", "insert into fnosummaryrt1 (clientcode, firm_no) values ('C1', 1)",
+                "insert into cashsummaryrt1 values ('C1', 1, 0)", "insert into multicashbalrt1 values ('C1', 1, 0)",
+                "insert into broker.clientdetailmaster (clientcode, short_name, created_on_date, refcode) values ('C1', 'One', '01-Mar-2026', 'R1')",
+                "insert into broker.clientpasmaster values ('U1', 'HO', '', '')", "insert into broker.admin_users values ('U1', 1, 1)",
+                "insert into abcd values ('C1', 'R1', 'C1')", "insert into broker.user_login_account values ('C1', 'WEB', 'one')");
+
+            DataTable loTable = Run(tnAngle, 1, "WEB");
+
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["clientcode"])));
+            if (loTable.Rows.Count > 0)
+            {
+                Assert.Equal("01-Mar-2026", loTable.Rows[0]["client_since"]);
+            }
         }
 
         [Fact]
@@ -23,7 +48,7 @@ namespace Ldlibrary.Tests
         {
             moSession.gcUserid = "printinfo";
 
-            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"fno_unrealised\" is ambiguous", @"Line No:(\d+)$", "financestmt.2.cs");
+            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"branchhocode\" is ambiguous", @"Line No:(\d+)$", "financestmt.2.cs");
         }
 
         [Theory]
