@@ -53,7 +53,7 @@ namespace financialsummary
                 lcCndynamiccode = string.Empty;
 
                 // For angle 2 the figures are limited to the response centres the logged-in user
-                // holds for this client. Centres are read newest-first by the ORDER BY DESC.
+                // holds in this firm. Centres are read newest-first by the ORDER BY DESC.
                 if (Math.Abs(tnAngleselection) == 2)
                 {
                     loDatatable = new DataTable();
@@ -62,7 +62,7 @@ namespace financialsummary
                                     "FROM MICLIENTRESPONSIBILITY";
                     lcSqlstatement += Environment.NewLine;
 
-                    lcSqlstatement += "  Where MICLIENTRESPONSIBILITY.Firmnumber = :clientcode";
+                    lcSqlstatement += "  Where MICLIENTRESPONSIBILITY.Firmnumber = :firmnumber";
                     lcSqlstatement += Environment.NewLine;
 
                     lcSqlstatement += "  AND MICLIENTRESPONSIBILITY.Personalcode = :userid";
@@ -72,7 +72,7 @@ namespace financialsummary
 
                     Ldcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, Ldcommon.gcConn);
                     Ldcommon.moDataadapter.SelectCommand.BindByName = true;
-                    Ldcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("clientcode", tcClientcode));
+                    Ldcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firmnumber", Ldcommon.gcFirmnumber));
                     Ldcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("userid", Ldcommon.gcUserid));
                     Ldcommon.moDataadapter.Fill(loDatatable);
 
@@ -133,6 +133,7 @@ namespace financialsummary
 
                     lcSqlstatement += " INNER JOIN ldapppersonal                                          ON ldapppersonal.firmnumber = currencybalance.firmnumber";
                     lcSqlstatement += "                                                      AND currencybalance.personalcode = ldapppersonal.personalcode";
+                    lcSqlstatement += " INNER JOIN mitinvoicedetail ON mitinvoicedetail.firmnumber = miclient.firmnumber";
                     lcSqlstatement += Environment.NewLine;
 
                     lcSqlstatement += "  WHERE currencybalance.firmnumber = :firmnumber";
@@ -218,7 +219,7 @@ namespace financialsummary
                     lcSqlstatement += " AND NOT ((SUBSTR(mitinvoicedetail.closeperiod,5,2)= LPAD(EXTRACT(month FROM sysdate),2,0) AND SUBSTR(mitinvoicedetail.closeperiod,1,4)= EXTRACT(YEAR FROM sysdate))";
                     lcSqlstatement += Environment.NewLine;
 
-                    lcSqlstatement += " OR SUBSTR(mitinvoicedetail.closeperiod,5,2)= LPAD(EXTRACT(month FROM sysdate)+1,2,0) AND SUBSTR(mitinvoicedetail.closeperiod,1,4)= EXTRACT(YEAR FROM sysdate))";
+                    lcSqlstatement += " OR SUBSTR(mitinvoicedetail.closeperiod,5,2)= TO_CHAR(ADD_MONTHS(sysdate,1),'MM') AND SUBSTR(mitinvoicedetail.closeperiod,1,4)= TO_CHAR(ADD_MONTHS(sysdate,1),'YYYY'))";
                     lcSqlstatement += Environment.NewLine;
 
                     lcSqlstatement += " AND mitinvoicedetail.distributioncenter       =0";
@@ -243,6 +244,7 @@ namespace financialsummary
 
                     lcSqlstatement += " INNER JOIN ldapppersonal                                          ON ldapppersonal.firmnumber = currencybalance.firmnumber";
                     lcSqlstatement += "                                                      AND currencybalance.personalcode = ldapppersonal.personalcode";
+                    lcSqlstatement += " INNER JOIN mitinvoicedetail ON mitinvoicedetail.firmnumber = miclient.firmnumber";
                     lcSqlstatement += Environment.NewLine;
 
                     lcSqlstatement += "  WHERE currencybalance.firmnumber = :firmnumber";
