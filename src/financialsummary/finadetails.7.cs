@@ -136,8 +136,9 @@ namespace financialsummary
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
                                         // The cross-dealer filter matches either the D-prefixed
-                                        // branch or the round column for the same code.
-                                        lcSecurityfilter = lcSecurityfilter + " 'D" + loLdcommon.gaSubbranchcode[lnCounter] + "'" + " or A.round = " + "'" + loLdcommon.gaSubbranchcode[lnCounter] + "'";
+                                        // branch or, through the row's own branch in the list, the
+                                        // round column for the same code.
+                                        lcSecurityfilter = lcSecurityfilter + " 'D" + loLdcommon.gaSubbranchcode[lnCounter] + "'" + ", CASE WHEN A.round = " + "'" + loLdcommon.gaSubbranchcode[lnCounter] + "' THEN A.Branch END";
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {

@@ -91,16 +91,19 @@ namespace Ldlibrary.Tests
         }
 
         [Theory]
-        [InlineData("0000", 0, null, "CH1,CH2")]
-        [InlineData("H01", 0, null, "CH1")]
-        [InlineData("H01", 1, "CH2", "CH2")]
-        [InlineData("H01", 1, "CH2,CH1", "CH1,CH2")]
-        public void getFinbranchdtsummary_limits_a_branch_login_to_its_branches(string tcBranchid, int tnSubho, string tcSubbranches, string tcExpected)
+        [InlineData("0000", 0, null, null, "CH1,CH2")]
+        [InlineData("H01", 0, null, null, "CH1")]
+        [InlineData("H01", 1, "CH2", null, "CH2")]
+        [InlineData("H01", 1, "CH2,CH1", null, "CH1,CH2")]
+        [InlineData("H01", 1, "CH2,CH1", "RD1", "CH1,CH2")]
+        public void getFinbranchdtsummary_limits_a_branch_login_to_its_branches(string tcBranchid, int tnSubho, string tcSubbranches, string tcCrossdealers, string tcExpected)
         {
             moSession.gcBranchid = tcBranchid;
             moSession.gcBranchcode = "CH1";
             moSession.gnSubho = tnSubho;
             moSession.gaSubbranchho = tcSubbranches == null ? null : tcSubbranches.Split(',');
+            moSession.gnCrossdealerfilter = tcCrossdealers == null ? 0 : 1;
+            moSession.gaSubbranchcode = tcCrossdealers == null ? null : tcCrossdealers.Split(',');
 
             Assert.Equal(tcExpected, Branches(Run()));
         }
