@@ -43,12 +43,14 @@ namespace financialsummary
                 DataTable dt = new DataTable();
 
                 string lcFirmfil = string.Empty;
-                lcFirmfil = "select all distinct comp_code from oraddbd.finstdetreg where firmnumber=" + tcFirmfilter.Replace("'", "") + " ";
+                lcFirmfil = "select all distinct comp_code from oraddbd.finstdetreg where firmnumber=:firmfilter ";
 
                 lcSqlstatement = string.Empty;
                 lcSqlstatement = StringTable.DecodeString(85913) + lcFirmfil;
                  
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
+                loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+                loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmfilter", OracleDbType.Varchar2).Value = tcFirmfilter.Replace("'", "");
                 loLdcommon.moDataadapter.Fill(dtFinstmtdetails);
 
 
@@ -63,7 +65,7 @@ namespace financialsummary
                 }
 
                 lcFirmfil = string.Empty;
-                lcFirmfil = "select distinct firm_code from oraddbd.Addacnt where firmnumber=" + tcFirmfilter.Replace("'", "") + " ";
+                lcFirmfil = "select distinct firm_code from oraddbd.Addacnt where firmnumber=:firmfilter ";
 
                 string lcPrdfil = string.Empty;
                 if (!string.IsNullOrWhiteSpace(tcProductfilter))
@@ -359,7 +361,7 @@ namespace financialsummary
                         lcSqlstatement = lcSqlstatement + StringTable.DecodeString(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(95200);
                         lcSqlstatement = lcSqlstatement + StringTable.DecodeString(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
                         lcSqlstatement += StringTable.DecodeString(95243);
-                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + tcMainstring + tcSubstring;
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
                         lcSqlstatement += StringTable.DecodeString(95397);
                         lcSqlstatement += StringTable.DecodeString(95561);
                         break;
@@ -393,6 +395,11 @@ namespace financialsummary
                 }
                 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
+                if (lcSqlstatement.Contains(":firmfilter"))
+                {
+                    loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmfilter", OracleDbType.Varchar2).Value = tcFirmfilter.Replace("'", "");
+                }
                 int lnRecbalance = loLdcommon.moDataadapter.Fill(dt);
 
                 loLdcommon.gcErrormessage = "Total Records Processed" + dt.Rows.Count.ToString();
