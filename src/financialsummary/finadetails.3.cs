@@ -31,6 +31,7 @@ namespace financialsummary
             string strbranchfilter;
             string strexchangefilter;
             int lnError = 0;
+            System.Collections.Generic.List<OracleParameter> loParameters = new System.Collections.Generic.List<OracleParameter>();
 
             try
             {
@@ -63,17 +64,17 @@ namespace financialsummary
                     strconfirmfilter = string.Empty;
                     strsubbranchho = string.Empty;
                     strsubbranchcode = string.Empty;
-                    strbaseselect = " select invoicetype,dlvryexpdate,contractrate,duedatefinancial, " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.Get(949);
-                    strbaseselect = strbaseselect + StringTable.Get(45316) + tdLastdate.ToString("dd/MMM/yyyy") + StringTable.Get(949);
+                    strbaseselect = " select invoicetype,dlvryexpdate,contractrate,duedatefinancial, " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.Get(949);
+                    strbaseselect = strbaseselect + StringTable.Get(45316) + tdLastdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.Get(949);
                     strnext = string.Empty;
                     strsegmentselection = string.Empty;
                     if (!string.IsNullOrEmpty(tcFirmfilter))
                     {
-                        strfirmfilter = " and firmname in (" + tcFirmfilter.Replace("||", "','") + ") ";
+                        strfirmfilter = " and firmname in (" + BuildInList(tcFirmfilter.Replace("||", "~"), "pfirm", loParameters) + ") ";
                     }
                     if (!string.IsNullOrEmpty(tcProductfilter))
                     {
-                        strfirmfilter = strfirmfilter + "  and productalias in (" + tcProductfilter.Replace("||", "','") + ") ";
+                        strfirmfilter = strfirmfilter + "  and productalias in (" + BuildInList(tcProductfilter.Replace("||", "~"), "pproduct", loParameters) + ") ";
                     }
 
                     #region Subbranches filter
@@ -98,9 +99,13 @@ namespace financialsummary
                                         }
                                         else
                                         {
-                                            strsubbranchho += " 1=-1";
+                                            strsubbranchho += " 1=-1)";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        strsubbranchho += " 1=-1)";
                                     }
                                 }
 
@@ -155,9 +160,13 @@ namespace financialsummary
                                             }
                                             else
                                             {
-                                                strsubbranchcode += " 1=-1";
+                                                strsubbranchcode += " 1=-1)";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            strsubbranchcode += " 1=-1)";
                                         }
 
                                     }
@@ -165,7 +174,7 @@ namespace financialsummary
                             }
                             else
                             {
-                                strsubbranchho = " and branchcd=" + "'" + loLdcommon.gcBranchcode + "' or ";
+                                strsubbranchho = " and branchcd=" + "'" + loLdcommon.gcBranchcode + "'";
                             }
                         }
                     }
@@ -237,21 +246,21 @@ namespace financialsummary
 
                     if (tnEntirezone == 0)
                     {
-                        strzonefilter = " and zonecd in (" + tcZonefilter.Replace("||", "','") + ") ";
+                        strzonefilter = " and zonecd in (" + BuildInList(tcZonefilter.Replace("||", "~"), "pzone", loParameters) + ") ";
                     }
                     //</Zone filter>
 
                     //<Region filter>
                     if (tnEntireregion == 0)
                     {
-                        strregionfilter = " and regioncd in (" + tcRegionfilter.Replace("||", "','") + ") ";
+                        strregionfilter = " and regioncd in (" + BuildInList(tcRegionfilter.Replace("||", "~"), "pregion", loParameters) + ") ";
                     }
                     // </Region filter>
 
                     //<Branchfilter>
                     if (tnEntirebranch == 0)
                     {
-                        strbranchfilter = " and branchcd in (" + tcBranchfilter.Replace("||", "','") + ") ";
+                        strbranchfilter = " and branchcd in (" + BuildInList(tcBranchfilter.Replace("||", "~"), "pbranch", loParameters) + ") ";
 
                     }
                     //</Branch filter>
@@ -259,7 +268,7 @@ namespace financialsummary
                     //<Exchge filter>
                     if (tnEntireexchange == 0)
                     {
-                        strexchangefilter = " and exchangecode in (" + tcExchangecode.Replace("||", "','") + ") ";
+                        strexchangefilter = " and exchangecode in (" + BuildInList(tcExchangecode.Replace("||", "~"), "pexch", loParameters) + ") ";
                     }
                     // </Exchge filter>
                     #endregion
@@ -329,7 +338,7 @@ namespace financialsummary
                             strselect = strselect + StringTable.Get(62045);
 
                             strselect = strselect + StringTable.Get(71710) + strbaseselect;
-                            strselect = strselect + strfirmfilter + strsubbranchho + strsegmentselection;
+                            strselect = strselect + strfirmfilter + strsubbranchho + strsubbranchcode + strsegmentselection;
                             strselect = strselect + StringTable.Get(10832) + tcMainstring + tcSubstring + strconfirmfilter;
                             if (tnAngleselection == 1)
                             {
@@ -345,6 +354,11 @@ namespace financialsummary
                     }
 
                     loLdcommon.moDataadapter = new OracleDataAdapter(strselect, loLdcommon.gcConn);
+                    loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+                    foreach (OracleParameter loParameter in loParameters)
+                    {
+                        loLdcommon.moDataadapter.SelectCommand.Parameters.Add(loParameter);
+                    }
                     int rowCount = loLdcommon.moDataadapter.Fill(sreturnTable);
                     if (sreturnTable.Rows.Count == 0)
                     {

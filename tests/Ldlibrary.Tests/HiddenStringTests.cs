@@ -61,6 +61,23 @@ namespace Ldlibrary.Tests
         }
 
         [Fact]
+        public void getCurrentandfuturedrcr_binds_the_filters_and_closes_the_sub_branch_conditions()
+        {
+            moSession.gcUserid = "drcr";
+            moSession.gcBranchid = "A1";
+            moSession.gnSubho = 1;
+            moSession.gaSubbranchho = new[] { "B1", "B2" };
+            moSession.gnDealerfilter = 1;
+            moSession.gaSubbranchcode = new[] { "D1" };
+
+            AssertErrorPath(moFinadetails.getCurrentandfuturedrcr(gdStart, gdEnd, 0, 1, 1, "", "", "", "", gdEnd, 0, "", "'F1||F2'", "", 1, "", 1, "", 1, "", 1, "", moSession));
+
+            string lcLog = Database.ErrorLog();
+            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: drcr"));
+            Assert.Contains(" and firmname in (:pfirm0, :pfirm1)  And ( branchhocd='B1' or  branchhocd='B2' or  1=-1) And ( dealercode='D1' or  1=-1)", lcEntry);
+        }
+
+        [Fact]
         public void getFinancialsummary()
         {
             AssertErrorPath(moFinadetails.getFinancialsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 0, 0, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary()));
