@@ -53,23 +53,23 @@ namespace financialsummary
 
                 if (tnIgnorestartdate == 1)
                 {
-                    lcEnddate = "  a.d_trandate  <= to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "' ,'DD/Mon/YYYY' )  ";
+                    lcEnddate = "  a.d_trandate  <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ,'DD/Mon/YYYY' )  ";
                 }
                 else
                 {
                     if ((Math.Abs(tnAngleselection) > 100) && (Math.Abs(tnAngleselection) != 117))
                     {
-                        lcEnddate = "  a.d_trandate  <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "' ,'DD/Mon/YYYY' )  ";
+                        lcEnddate = "  a.d_trandate  <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ,'DD/Mon/YYYY' )  ";
                     }
                     else
                     {
-                        lcEnddate = " a.d_trandate between to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "' ,'DD/Mon/YYYY' )  and  to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "' ,'DD/Mon/YYYY' )  ";
+                        lcEnddate = " a.d_trandate between to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ,'DD/Mon/YYYY' )  and  to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ,'DD/Mon/YYYY' )  ";
                     }
                 }
 
                 lcFirmfilter = (tnIgnorefirmnumber == 0) ? " and a.n_firmnumber = " + loLdcommon.gcFirmnumber + " " : " and a.n_firmnumber in (" + EscapeQuotes(tcFirmfilter).Replace("|", ",") + ") ";
 
-                lcSubcorporatecode = (tnIgnorefirmnumber == 0) ? " AND E.X_SUBCORPORATECODE = " + loLdcommon.gcFirmnumber + " " : "  AND E.X_SUBCORPORATECODE in (" + EscapeQuotes(tcFirmfilter).Replace("|", "','") + ") ";
+                lcSubcorporatecode = (tnIgnorefirmnumber == 0) ? " AND E.X_SUBCORPORATECODE = " + loLdcommon.gcFirmnumber + " " : "  AND E.X_SUBCORPORATECODE in ('" + EscapeQuotes(tcFirmfilter).Replace("|", "','") + "') ";
 
                 lcExchangefilter = GetText(10832);
                 if (tnIgnoreExchange == 1)
@@ -215,7 +215,7 @@ namespace financialsummary
                     {
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchfilter = " and a.x_cocode in (" + EscapeQuotes(tcBranchcode).Replace("|", "','") + ") ";
+                            lcBranchfilter = " and a.x_cocode in ('" + EscapeQuotes(tcBranchcode).Replace("|", "','") + "') ";
                         }
                         if (tnEntireregion == 0)
                         {
@@ -254,33 +254,33 @@ namespace financialsummary
                         switch (Math.Abs(tnAngleselection))
                         {
                             case 103:
-                                lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                                lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                                 break;
                             case 105:
                             case 112:
                                 if (tnEntirebranch == 0)
                                 {
-                                    lcBranchfilter = " and a.x_cocode in (" + EscapeQuotes(tcBranchcode).Replace("|", "','") + ") ";
+                                    lcBranchfilter = " and a.x_cocode in ('" + EscapeQuotes(tcBranchcode).Replace("|", "','") + "') ";
                                 }
-                                if (tnAngleselection == 112)
+                                if (Math.Abs(tnAngleselection) == 112)
                                 {
                                     lcClientfamilyfilter = " and a.x_clientcode2<>'*'";
                                 }
                                 if (!string.IsNullOrEmpty(tcExchangecode))
                                 {
-                                    lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                                    lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                                 }
                                 break;
                             case 104:
                                 if (tnEntirebranch == 0)
                                 {
-                                    lcBranchfilter = " and a.x_cocode in ( " + EscapeQuotes(tcBranchcode).Replace("|", "','") + ") ";
+                                    lcBranchfilter = " and a.x_cocode in ( '" + EscapeQuotes(tcBranchcode).Replace("|", "','") + "') ";
                                 }
                                 break;
                             default:
                                 if (!string.IsNullOrEmpty(tcExchangecode))
                                 {
-                                    lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                                    lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                                 }
                                 break;
                         }
@@ -304,16 +304,16 @@ namespace financialsummary
                             lcClientfamilyfilter = GetText(104834);
                             if (!string.IsNullOrEmpty(tcExchangecode))
                             {
-                                lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                                lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                             }
                             if (tnEntirebranch == 0)
                             {
-                                lcBranchfilter = " and a.x_cocode in ( " + EscapeQuotes(tcBranchcode).Replace("|", "','") + ") ";
+                                lcBranchfilter = " and a.x_cocode in ( '" + EscapeQuotes(tcBranchcode).Replace("|", "','") + "') ";
                             }
                         }
                         else if (!string.IsNullOrEmpty(tcExchangecode))
                         {
-                            lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                            lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                         }
                         lcSummaryqry += GetText(101435, 101452, 101513, 101606, 101689, 101770, 101855, 101940, 102031, 102122, 102231);
                         lcSummaryqry += GetText(104909, 105012, 105103, 105198, 105293, 105386, 105479, 105566, 105665, 105752, 105875, 105998, 106134,
@@ -355,11 +355,11 @@ namespace financialsummary
                     case 108:
                         if (!string.IsNullOrEmpty(tcExchangecode))
                         {
-                            lcExchangecode = " and a.x_exchcode in (" + EscapeQuotes(tcExchangecode).Replace("|", "','") + ") ";
+                            lcExchangecode = " and a.x_exchcode in ('" + EscapeQuotes(tcExchangecode).Replace("|", "','") + "') ";
                         }
                         if (!string.IsNullOrEmpty(tcBranchcode))
                         {
-                            lcBranchfilter = " and a.x_cocode in (" + EscapeQuotes(tcBranchcode).Replace("|", "','") + ") ";
+                            lcBranchfilter = " and a.x_cocode in ('" + EscapeQuotes(tcBranchcode).Replace("|", "','") + "') ";
                         }
                         lcSummaryqry += GetText(101435, 101452, 101513, 101606, 101689, 101770, 101855, 101940, 102031, 102122, 102231);
                         lcSummaryqry += GetLedgerUnion(lcMasterqrystgwise, tdStartdate);
@@ -445,7 +445,7 @@ namespace financialsummary
 
         private static string GetLedgerUnion(string lcMasterqrystgwise, DateTime tdStartdate)
         {
-            string lcStartdate = tdStartdate.ToString("dd/MMM/yyyy");
+            string lcStartdate = tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             string lcQry = "";
             lcQry += GetText(88483, 102348);
             lcQry = lcQry + GetText(102395) + lcMasterqrystgwise + GetText(102504);
@@ -471,7 +471,7 @@ namespace financialsummary
 
         private static string GetScheduleUnion(string lcMasterqrystgwise, DateTime tdStartdate)
         {
-            string lcStartdate = tdStartdate.ToString("dd/MMM/yyyy");
+            string lcStartdate = tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             string lcQry = "";
             lcQry += GetText(97427);
             lcQry = lcQry + GetText(115810) + lcMasterqrystgwise + GetText(102504);

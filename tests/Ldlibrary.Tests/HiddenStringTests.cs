@@ -84,6 +84,19 @@ namespace Ldlibrary.Tests
         }
 
         [Fact]
+        public void getFinancialsummary_quotes_the_branch_list_and_ignoring_the_start_date_ends_at_the_end_date()
+        {
+            moSession.gcUserid = "summary";
+
+            AssertErrorPath(moFinadetails.getFinancialsummary(gdStart, gdEnd, 0, 105, 1, "", "", "", "", 1, 0, "", 0, "B1|B2", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary()));
+
+            string lcLog = Database.ErrorLog();
+            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: summary"));
+            Assert.Contains("a.d_trandate  <= to_date('31/Mar/2027' ,'DD/Mon/YYYY' )", lcEntry);
+            Assert.Contains(" and a.x_cocode in ('B1','B2') ", lcEntry);
+        }
+
+        [Fact]
         public void getFinForsummary()
         {
             AssertErrorPath(moFinadetails.getFinForsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary(), gdEnd, gdEnd));
