@@ -219,8 +219,8 @@ namespace financialsummary
                 lcSqlstring = lcSqlstring + getSummaryText(122999) + getSummaryText(103901) + getSummaryText(69284) + getSummaryText(69055) + getSummaryText(123521);
 
                 lcSqlstring = lcSqlstring + getSummaryText(123574) + lcRegTab;
-                lcSqlstring = lcSqlstring + getSummaryText(10809) + lcCondBil + lcCondTran;
-                lcSqlstring = lcSqlstring + lcCondition + tcMainstring + tcSubstring + getSummaryText(10832) + lcInnJoin;
+                lcSqlstring = lcSqlstring + getSummaryText(10809) + lcCondBil + " AND " + lcCondTran;
+                lcSqlstring = lcSqlstring + (string.IsNullOrEmpty(lcCondition) ? "" : " AND " + lcCondition) + tcMainstring + tcSubstring + getSummaryText(10832) + lcInnJoin;
                 lcSqlstring = lcSqlstring + getSummaryText(54532) + getSummaryText(92115);
                 lcSqlstring = lcSqlstring + getSummaryText(16957) + loLdcommon.gnFinancialyear + getSummaryText(10832);
                 lcSqlstring = lcSqlstring + lcZoneFilter + getSummaryText(10832) + lcRegionFilter;

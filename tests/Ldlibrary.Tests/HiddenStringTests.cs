@@ -103,6 +103,19 @@ namespace Ldlibrary.Tests
         }
 
         [Fact]
+        public void getFinForsummary_joins_the_bill_date_firm_and_branch_conditions_with_and()
+        {
+            moSession.gcUserid = "forsummary";
+            moSession.gcBranchid = "701";
+            moSession.gcBranchcode = "B1";
+
+            AssertErrorPath(moFinadetails.getFinForsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary(), gdEnd, gdEnd));
+
+            string lcLog = Database.ErrorLog();
+            Assert.Contains("trb.billdate <= '31/Mar/2027') AND tr.firmnumber = '1' AND  trim(CUSTOMERCODE) = 'B1'", lcLog.Substring(lcLog.LastIndexOf("User: forsummary")));
+        }
+
+        [Fact]
         public void getFinGroupsummary()
         {
             AssertErrorPath(moFinadetails.getFinGroupsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession));
