@@ -125,7 +125,7 @@ namespace financialsummary
 
                 if (tnEntirezone == 0)
                 {
-                    cFirmfilter_Zone = "AND (ZONES.ZONECODE IN (" + tcZonefilter.Replace("'", "") + StringTable.DecodeString(1085);
+                    cFirmfilter_Zone = "AND (ZONES.ZONECODE IN ('" + tcZonefilter.Replace("'", "") + StringTable.DecodeString(1085);
                     // && BUG# 32955 : 12/11/2009 -- Fix for displaying particular Zone -- Fix. Replace("'", "")
                 }
 
@@ -248,8 +248,8 @@ namespace financialsummary
                             cQueryclient += StringTable.DecodeString(130278);
                             cQueryclient += StringTable.DecodeString(130426);
                         }
-                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
-                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
+                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
+                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
                         cFirmfilter = tnIgnorefirmnumber == 0 ? StringTable.DecodeString(1092) + loLdcommon.gcFirmnumber + StringTable.DecodeString(1472) : StringTable.DecodeString(982) + tcFirmfilter.Replace("'", StringTable.DecodeString(1036)) + StringTable.DecodeString(1085);
                         if (!string.IsNullOrEmpty(tcExchangecode))
                         {
@@ -407,8 +407,8 @@ namespace financialsummary
                             cQueryclient += StringTable.DecodeString(130278);
                             cQueryclient += StringTable.DecodeString(130426);
                         }
-                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
-                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
+                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
+                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
                         cFirmfilter = tnIgnorefirmnumber == 0 ? StringTable.DecodeString(1092) + loLdcommon.gcFirmnumber + StringTable.DecodeString(1472) : StringTable.DecodeString(982) + tcFirmfilter.Replace("'", StringTable.DecodeString(1036)) + StringTable.DecodeString(1085);
                         if (!string.IsNullOrEmpty(tcExchangecode))
                         {
@@ -615,8 +615,8 @@ namespace financialsummary
                             cQueryclient += StringTable.DecodeString(130278);
                             cQueryclient += StringTable.DecodeString(130426);
                         }
-                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
-                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
+                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
+                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
                         cFirmfilter = tnIgnorefirmnumber == 0 ? StringTable.DecodeString(1092) + loLdcommon.gcFirmnumber + StringTable.DecodeString(1472) : StringTable.DecodeString(982) + tcFirmfilter.Replace("'", StringTable.DecodeString(1036)) + StringTable.DecodeString(1085);
                         if (!string.IsNullOrEmpty(tcExchangecode))
                         {
@@ -853,8 +853,8 @@ namespace financialsummary
                             cQueryclient += StringTable.DecodeString(130278);
                             cQueryclient += StringTable.DecodeString(130426);
                         }
-                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
-                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy") + StringTable.DecodeString(949);
+                        cQuerytrades = StringTable.DecodeString(130558) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
+                        cQuerytrades = cQuerytrades + StringTable.DecodeString(130625) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.DecodeString(949);
                         cFirmfilter = tnIgnorefirmnumber == 0 ? StringTable.DecodeString(1092) + loLdcommon.gcFirmnumber + StringTable.DecodeString(1472) : StringTable.DecodeString(982) + tcFirmfilter.Replace("'", StringTable.DecodeString(1036)) + StringTable.DecodeString(1085);
                         if (!string.IsNullOrEmpty(tcExchangecode))
                         {

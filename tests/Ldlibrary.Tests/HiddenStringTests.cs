@@ -122,6 +122,17 @@ namespace Ldlibrary.Tests
         }
 
         [Fact]
+        public void getFinGroupsummary_quotes_the_zone_list()
+        {
+            moSession.gcUserid = "groupsummary";
+
+            AssertErrorPath(moFinadetails.getFinGroupsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 0, "N", 1, "", moSession));
+
+            string lcLog = Database.ErrorLog();
+            Assert.Contains("AND (ZONES.ZONECODE IN ('N", lcLog.Substring(lcLog.LastIndexOf("User: groupsummary")));
+        }
+
+        [Fact]
         public void mulfinbalance()
         {
             AssertErrorPath(moFinadetails.mulfinbalance(1, gdStart, gdEnd, 1, "", "", "", 0, "", "", "", "1", moSession));
