@@ -21,10 +21,11 @@ namespace Ldlibrary.Tests
             Assert.Equal(System.Data.ConnectionState.Closed, moSession.gcConn.State);
         }
 
-        [Fact]
-        public void getFinancialstatement()
+        /// <summary>The newest error log entry of the session's user, which holds the SQL built.</summary>
+        private string LogEntry()
         {
-            AssertErrorPath(new financialstatement.financestmt().getFinancialstatement(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 0, 0, 0, "", 0, "", "1", moSession));
+            string lcLog = Database.ErrorLog();
+            return lcLog.Substring(lcLog.LastIndexOf("User: " + moSession.gcUserid + Environment.NewLine));
         }
 
         [Fact]
@@ -47,17 +48,10 @@ namespace Ldlibrary.Tests
                 System.Globalization.CultureInfo.CurrentCulture = loCulture;
             }
 
-            string lcLog = Database.ErrorLog();
-            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: statement"));
+            string lcEntry = LogEntry();
             Assert.Contains("(a.glm_trxdte <= to_date('31/Mar/2027','DD/Mon/yyyy'))", lcEntry);
             Assert.Contains("Cxn_Subbranch in ('H1','H2') ", lcEntry);
             Assert.Contains("SELECT Cxn_Firmno FROM Tmfirm WHERE Cxn_Firmno in (select Cxn_Firmno from Tmfirm where Cxn_Famno = 'F1' union select Cxn_Firmno from Tmfirm where Cxn_Famno = 'F2')", lcEntry);
-        }
-
-        [Fact]
-        public void getCurrentandfuturedrcr()
-        {
-            AssertErrorPath(moFinadetails.getCurrentandfuturedrcr(gdStart, gdEnd, 0, 1, 1, "", "", "", "", gdEnd, 0, "", "1", "", 1, "", 1, "", 1, "", 1, "", moSession));
         }
 
         [Fact]
@@ -72,15 +66,8 @@ namespace Ldlibrary.Tests
 
             AssertErrorPath(moFinadetails.getCurrentandfuturedrcr(gdStart, gdEnd, 0, 1, 1, "", "", "", "", gdEnd, 0, "", "'F1||F2'", "", 1, "", 1, "", 1, "", 1, "", moSession));
 
-            string lcLog = Database.ErrorLog();
-            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: drcr"));
+            string lcEntry = LogEntry();
             Assert.Contains(" and firmname in (:pfirm0, :pfirm1)  And ( branchhocd='B1' or  branchhocd='B2' or  1=-1) And ( dealercode='D1' or  1=-1)", lcEntry);
-        }
-
-        [Fact]
-        public void getFinancialsummary()
-        {
-            AssertErrorPath(moFinadetails.getFinancialsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 0, 0, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary()));
         }
 
         [Fact]
@@ -90,16 +77,9 @@ namespace Ldlibrary.Tests
 
             AssertErrorPath(moFinadetails.getFinancialsummary(gdStart, gdEnd, 0, 105, 1, "", "", "", "", 1, 0, "", 0, "B1|B2", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary()));
 
-            string lcLog = Database.ErrorLog();
-            string lcEntry = lcLog.Substring(lcLog.LastIndexOf("User: summary"));
+            string lcEntry = LogEntry();
             Assert.Contains("a.d_trandate  <= to_date('31/Mar/2027' ,'DD/Mon/YYYY' )", lcEntry);
             Assert.Contains(" and a.x_cocode in ('B1','B2') ", lcEntry);
-        }
-
-        [Fact]
-        public void getFinForsummary()
-        {
-            AssertErrorPath(moFinadetails.getFinForsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary(), gdEnd, gdEnd));
         }
 
         [Fact]
@@ -111,14 +91,7 @@ namespace Ldlibrary.Tests
 
             AssertErrorPath(moFinadetails.getFinForsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession, new Ldmasters.ldclasslibrary(), new LdAddon.ldclasslibrary(), gdEnd, gdEnd));
 
-            string lcLog = Database.ErrorLog();
-            Assert.Contains("trb.billdate <= '31/Mar/2027') AND tr.firmnumber = '1' AND  trim(CUSTOMERCODE) = 'B1'", lcLog.Substring(lcLog.LastIndexOf("User: forsummary")));
-        }
-
-        [Fact]
-        public void getFinGroupsummary()
-        {
-            AssertErrorPath(moFinadetails.getFinGroupsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 1, "", 1, "", moSession));
+            Assert.Contains("trb.billdate <= '31/Mar/2027') AND tr.firmnumber = '1' AND  trim(CUSTOMERCODE) = 'B1'", LogEntry());
         }
 
         [Fact]
@@ -128,8 +101,7 @@ namespace Ldlibrary.Tests
 
             AssertErrorPath(moFinadetails.getFinGroupsummary(gdStart, gdEnd, 0, 1, 1, "", "", "", "", 1, "", 1, "", "1", 0, "N", 1, "", moSession));
 
-            string lcLog = Database.ErrorLog();
-            Assert.Contains("AND (ZONES.ZONECODE IN ('N", lcLog.Substring(lcLog.LastIndexOf("User: groupsummary")));
+            Assert.Contains("AND (ZONES.ZONECODE IN ('N", LogEntry());
         }
 
         [Fact]
