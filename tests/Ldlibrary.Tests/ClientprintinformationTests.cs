@@ -48,7 +48,7 @@ namespace Ldlibrary.Tests
         {
             moSession.gcUserid = "printinfo";
 
-            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"branchhocode\" is ambiguous", @"Line No:(\d+)$", "financestmt.2.cs");
+            Database.AssertErrorPath(Run(), moSession, "GenErr:42702: column reference \"branchhocode\" is ambiguous", @"Line No:(\d+)$", "financestmt.getClientprintinformation.cs");
         }
 
         [Theory]

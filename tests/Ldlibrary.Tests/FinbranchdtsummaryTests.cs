@@ -123,7 +123,7 @@ namespace Ldlibrary.Tests
             moSession.gcFirmnumber = "1'";
             moSession.gcUserid = "branchsummary";
 
-            Database.AssertErrorPath(Run(), moSession, "Error Message: 42601: ", @"Line No\.: (\d+)$", "finadetails.7.cs");
+            Database.AssertErrorPath(Run(), moSession, "Error Message: 42601: ", @"Line No\.: (\d+)$", "finadetails.getFinbranchdtsummary.cs");
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Ldlibrary.Tests
             Assert.Contains("Firm Number: 77", lcLog);
             Assert.Contains("User: logtester", lcLog);
             Assert.Contains("Error Message: " + moSession.gcErrormessage, lcLog);
-            Assert.Contains("ldclasslibrary.2.cs:line " + loReported.Groups[1].Value + Environment.NewLine, lcLog);
+            Assert.Contains("ldclasslibrary.Helpers.cs:line " + loReported.Groups[1].Value + Environment.NewLine, lcLog);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace Ldlibrary.Tests
                 "insert into miclientresponsibility values ('1', 'balance2', 'RC2')");
 
             Database.AssertErrorPath(moFinadetails.Personalbalance("CL1", 2, moSession), moSession,
-                "Message: 42P01: missing FROM-clause entry for table \"micntransactionheader\"", @" - Line: (\d+)$", "finadetails.2.cs");
+                "Message: 42P01: missing FROM-clause entry for table \"micntransactionheader\"", @" - Line: (\d+)$", "finadetails.Personalbalance.cs");
         }
 
         [Fact]
