@@ -9,20 +9,5 @@ namespace Resources
         {
             return string.Empty;
         }
-
-        public static string GetString(int tnId)
-        {
-            return string.Empty;
-        }
-
-        public static string DecodeString(int tnId)
-        {
-            return string.Empty;
-        }
-
-        public static string c2956503370bf8d3921dce2754ad7d696(int tnId)
-        {
-            return string.Empty;
-        }
     }
 }

@@ -29,191 +29,191 @@ namespace Resources
         {   string sql = null;
             try
             {   if (Connection.State != System.Data.ConnectionState.Open)
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1);
+                {   Message = StringTable.Get(1);
                     return null;
                 }
                 string where;
                 where = string.Empty;
                 if (string.IsNullOrEmpty(queryType) && string.IsNullOrEmpty(sector) && string.IsNullOrEmpty(filter3) && string.IsNullOrEmpty(filter4))
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1290161);
+                {   Message = StringTable.Get(1290161);
                     if (Connection.State == System.Data.ConnectionState.Open)
                     {   Connection.Close();
                     }
                     return null;
                 }
                 if (!string.IsNullOrEmpty(queryType))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290234) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   where += StringTable.Get(1290234) + EscapeSql(queryType) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290303) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   where += StringTable.Get(1290303) + EscapeSql(sector) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290372) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   where += StringTable.Get(1290372) + EscapeSql(filter3) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter4))
-                {   where += StringTable.c2956503370bf8d3921dce2754ad7d696(1290425) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   where += StringTable.Get(1290425) + EscapeSql(filter4) + StringTable.Get(1472);
                 }
                 System.Data.DataTable table;
                 table = new System.Data.DataTable();
-                sql = StringTable.c2956503370bf8d3921dce2754ad7d696(1290484);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290569);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290666);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290767);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290874);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1290957);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291050);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291127);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291232);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291376);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1291694);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292066);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292520);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292601);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292710);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292805);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1292890);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293001);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293106);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293207);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(31866) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293322);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293454);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293602);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293711);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293828);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1293962);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294087);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294221);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294371);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294496);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294626);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294770);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294869);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1294976);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295103);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295226) + where;
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295362) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.c2956503370bf8d3921dce2754ad7d696(10832);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295431);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295490);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295549);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295626);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295703);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295764);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295831);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295884);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1295965);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296060);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296087);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296330);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296455);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296580);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296703);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296778);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296851);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296970);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297393);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297506);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297583);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297680);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297769);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297862);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298038);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298190);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298340);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql = StringTable.Get(1290484);
+                sql += StringTable.Get(1290569);
+                sql += StringTable.Get(1290666);
+                sql += StringTable.Get(1290767);
+                sql += StringTable.Get(1290874);
+                sql += StringTable.Get(1290957);
+                sql += StringTable.Get(1291050);
+                sql += StringTable.Get(1291127);
+                sql += StringTable.Get(1291232);
+                sql += StringTable.Get(1291376);
+                sql += StringTable.Get(1291694);
+                sql += StringTable.Get(1292066);
+                sql += StringTable.Get(1292520);
+                sql += StringTable.Get(1292601);
+                sql += StringTable.Get(1292710);
+                sql += StringTable.Get(1292805);
+                sql += StringTable.Get(1292890);
+                sql += StringTable.Get(1293001);
+                sql += StringTable.Get(1293106);
+                sql += StringTable.Get(1293207);
+                sql += StringTable.Get(31866) + EscapeSql(UserId) + StringTable.Get(1472);
+                sql += StringTable.Get(1293322);
+                sql += StringTable.Get(1293454);
+                sql += StringTable.Get(1293602);
+                sql += StringTable.Get(1293711);
+                sql += StringTable.Get(1293828);
+                sql += StringTable.Get(1293962);
+                sql += StringTable.Get(1294087);
+                sql += StringTable.Get(1294221);
+                sql += StringTable.Get(1294371);
+                sql += StringTable.Get(1294496);
+                sql += StringTable.Get(1294626);
+                sql += StringTable.Get(1294770);
+                sql += StringTable.Get(1294869);
+                sql += StringTable.Get(1294976);
+                sql += StringTable.Get(1295103);
+                sql += StringTable.Get(1295226) + where;
+                sql += StringTable.Get(1295362) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.Get(10832);
+                sql += StringTable.Get(1295431);
+                sql += StringTable.Get(1295490);
+                sql += StringTable.Get(1295549);
+                sql += StringTable.Get(1295626);
+                sql += StringTable.Get(1295703);
+                sql += StringTable.Get(1295764);
+                sql += StringTable.Get(1295831);
+                sql += StringTable.Get(1295884);
+                sql += StringTable.Get(1295965);
+                sql += StringTable.Get(1296060);
+                sql += StringTable.Get(1296087);
+                sql += StringTable.Get(1296194);
+                sql += StringTable.Get(1296330);
+                sql += StringTable.Get(1296455);
+                sql += StringTable.Get(1296580);
+                sql += StringTable.Get(1296703);
+                sql += StringTable.Get(1296778);
+                sql += StringTable.Get(1296851);
+                sql += StringTable.Get(1296970);
+                sql += StringTable.Get(1297130);
+                sql += StringTable.Get(1297213);
+                sql += StringTable.Get(1297294);
+                sql += StringTable.Get(1297393);
+                sql += StringTable.Get(1297506);
+                sql += StringTable.Get(1297583);
+                sql += StringTable.Get(1297680);
+                sql += StringTable.Get(1297769);
+                sql += StringTable.Get(1297862);
+                sql += StringTable.Get(1297961) + EscapeSql(UserId) + StringTable.Get(1472);
+                sql += StringTable.Get(1298038);
+                sql += StringTable.Get(1298190);
+                sql += StringTable.Get(1298340);
+                sql += StringTable.Get(1298490);
+                sql += StringTable.Get(1298646) + EscapeSql(UserId) + StringTable.Get(1472);
                 if (!string.IsNullOrEmpty(queryType))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298721) + EscapeSql(queryType) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298782) + EscapeSql(sector) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298849) + EscapeSql(filter3) + StringTable.Get(1472);
                 }
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296060);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296087);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296330);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296455);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296580);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296703);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296778);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296851);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296970);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298916);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299035);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299118);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299221);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299316);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299415);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298038);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298190);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298340);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298490);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298646) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql += StringTable.Get(1296060);
+                sql += StringTable.Get(1296087);
+                sql += StringTable.Get(1296194);
+                sql += StringTable.Get(1296330);
+                sql += StringTable.Get(1296455);
+                sql += StringTable.Get(1296580);
+                sql += StringTable.Get(1296703);
+                sql += StringTable.Get(1296778);
+                sql += StringTable.Get(1296851);
+                sql += StringTable.Get(1296970);
+                sql += StringTable.Get(1297130);
+                sql += StringTable.Get(1297213);
+                sql += StringTable.Get(1297294);
+                sql += StringTable.Get(1298916);
+                sql += StringTable.Get(1299035);
+                sql += StringTable.Get(1299118);
+                sql += StringTable.Get(1299221);
+                sql += StringTable.Get(1299316);
+                sql += StringTable.Get(1299415);
+                sql += StringTable.Get(1297961) + EscapeSql(UserId) + StringTable.Get(1472);
+                sql += StringTable.Get(1298038);
+                sql += StringTable.Get(1298190);
+                sql += StringTable.Get(1298340);
+                sql += StringTable.Get(1298490);
+                sql += StringTable.Get(1298646) + EscapeSql(UserId) + StringTable.Get(1472);
                 if (!string.IsNullOrEmpty(queryType))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298721) + EscapeSql(queryType) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298782) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298782) + EscapeSql(sector) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298849) + EscapeSql(filter3) + StringTable.Get(1472);
                 }
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299520);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299541);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1296194);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299632);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299782);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1299907);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300030);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300184);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300344);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300463);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297130);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297213);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297294);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300558);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300651);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300720);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300801);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1300926);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301051);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301195);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301359);
+                sql += StringTable.Get(1299520);
+                sql += StringTable.Get(1299541);
+                sql += StringTable.Get(1296194);
+                sql += StringTable.Get(1299632);
+                sql += StringTable.Get(1299782);
+                sql += StringTable.Get(1299907);
+                sql += StringTable.Get(1300030);
+                sql += StringTable.Get(1300184);
+                sql += StringTable.Get(1300344);
+                sql += StringTable.Get(1300463);
+                sql += StringTable.Get(1297130);
+                sql += StringTable.Get(1297213);
+                sql += StringTable.Get(1297294);
+                sql += StringTable.Get(1300558);
+                sql += StringTable.Get(1300651);
+                sql += StringTable.Get(1300720);
+                sql += StringTable.Get(1300801);
+                sql += StringTable.Get(1300926);
+                sql += StringTable.Get(1301051);
+                sql += StringTable.Get(1301195);
+                sql += StringTable.Get(1301359);
                 if (!string.IsNullOrEmpty(queryType))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298721) + EscapeSql(queryType) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298721) + EscapeSql(queryType) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(sector))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301525) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1301525) + EscapeSql(sector) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter3))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1298849) + EscapeSql(filter3) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1298849) + EscapeSql(filter3) + StringTable.Get(1472);
                 }
                 if (!string.IsNullOrEmpty(filter4))
-                {   sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301616) + EscapeSql(filter4) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                {   sql += StringTable.Get(1301616) + EscapeSql(filter4) + StringTable.Get(1472);
                 }
                 Adapter = new OracleDataAdapter(sql, Connection);
                 int filled = Adapter.Fill(table);
                 if (table.Rows.Count == 0)
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1301709);
+                {   Message = StringTable.Get(1301709);
                     if (Connection.State == System.Data.ConnectionState.Open)
                     {   Connection.Close();
                     }
                     return null;
                 }
                 else
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18530) + table.Rows.Count.ToString();
+                {   Message = StringTable.Get(18530) + table.Rows.Count.ToString();
                     if (Connection.State == System.Data.ConnectionState.Open)
                     {   Connection.Close();
                     }
@@ -222,12 +222,12 @@ namespace Resources
             }
             catch (System.Exception ex)
             {   int lineNumber = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
-                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
-                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.Get(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.Get(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.Get(18548), 0) + 6));
                     }
                 }
-                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                Message = StringTable.Get(18561) + ex.Message + System.Environment.NewLine + StringTable.Get(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.Get(18629) + lineNumber;
                 if (Connection.State == System.Data.ConnectionState.Open)
                 {   Connection.Close();
                 }
@@ -244,41 +244,41 @@ namespace Resources
         {   string sql = null;
             try
             {   if (Connection.State != System.Data.ConnectionState.Open)
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1);
+                {   Message = StringTable.Get(1);
                     return null;
                 }
                 System.Data.DataTable table;
                 table = new System.Data.DataTable();
-                sql = StringTable.c2956503370bf8d3921dce2754ad7d696(1301796);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301877);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1301968);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302049);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302110);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302161) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302214) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.c2956503370bf8d3921dce2754ad7d696(10832);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302277) + EscapeSql(condition) + StringTable.c2956503370bf8d3921dce2754ad7d696(199289);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302328) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302381);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302404);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302475);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302552);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302629);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302702);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1297961) + EscapeSql(UserId) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1302858);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1303008) + EscapeSql(condition) + StringTable.c2956503370bf8d3921dce2754ad7d696(199289);
-                sql += StringTable.c2956503370bf8d3921dce2754ad7d696(1303079) + EscapeSql(sector) + StringTable.c2956503370bf8d3921dce2754ad7d696(1472);
+                sql = StringTable.Get(1301796);
+                sql += StringTable.Get(1301877);
+                sql += StringTable.Get(1301968);
+                sql += StringTable.Get(1302049);
+                sql += StringTable.Get(1302110);
+                sql += StringTable.Get(1302161) + EscapeSql(UserId) + StringTable.Get(1472);
+                sql += StringTable.Get(1302214) + System.Convert.ToInt32(DateText.Substring(0, 4)) + StringTable.Get(10832);
+                sql += StringTable.Get(1302277) + EscapeSql(condition) + StringTable.Get(199289);
+                sql += StringTable.Get(1302328) + EscapeSql(sector) + StringTable.Get(1472);
+                sql += StringTable.Get(1302381);
+                sql += StringTable.Get(1302404);
+                sql += StringTable.Get(1302475);
+                sql += StringTable.Get(1302552);
+                sql += StringTable.Get(1302629);
+                sql += StringTable.Get(1302702);
+                sql += StringTable.Get(1297961) + EscapeSql(UserId) + StringTable.Get(1472);
+                sql += StringTable.Get(1302858);
+                sql += StringTable.Get(1303008) + EscapeSql(condition) + StringTable.Get(199289);
+                sql += StringTable.Get(1303079) + EscapeSql(sector) + StringTable.Get(1472);
                 Adapter = new OracleDataAdapter(sql, Connection);
                 int filled = Adapter.Fill(table);
                 if (table.Rows.Count == 0)
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(1301709);
+                {   Message = StringTable.Get(1301709);
                     if (Connection.State == System.Data.ConnectionState.Open)
                     {   Connection.Close();
                     }
                     return null;
                 }
                 else
-                {   Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18530) + table.Rows.Count.ToString();
+                {   Message = StringTable.Get(18530) + table.Rows.Count.ToString();
                     if (Connection.State == System.Data.ConnectionState.Open)
                     {   Connection.Close();
                     }
@@ -287,12 +287,12 @@ namespace Resources
             }
             catch (System.Exception ex)
             {   int lineNumber = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
-                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
-                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.Get(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.Get(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.Get(18548), 0) + 6));
                     }
                 }
-                Message = StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                Message = StringTable.Get(18561) + ex.Message + System.Environment.NewLine + StringTable.Get(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.Get(18629) + lineNumber;
                 if (Connection.State == System.Data.ConnectionState.Open)
                 {   Connection.Close();
                 }
@@ -305,10 +305,10 @@ namespace Resources
             System.IO.StreamWriter logWriter = null;
             try
             {   string baseDirectory = System.AppDomain.CurrentDomain.BaseDirectory.ToString();
-                if (!System.IO.Directory.Exists(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(439932)))
-                {   System.IO.Directory.CreateDirectory(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(439932));
+                if (!System.IO.Directory.Exists(baseDirectory + StringTable.Get(439932)))
+                {   System.IO.Directory.CreateDirectory(baseDirectory + StringTable.Get(439932));
                 }
-                System.IO.FileStream createStream = new FileStream(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(1303156), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+                System.IO.FileStream createStream = new FileStream(baseDirectory + StringTable.Get(1303156), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
                 System.IO.StreamWriter createWriter = new StreamWriter(createStream);
                 createWriter.Close();
                 createStream.Close();
@@ -318,33 +318,33 @@ namespace Resources
                 long workingSet = System.Environment.WorkingSet;
                 bool shutdownStarted = System.Environment.HasShutdownStarted;
                 string userName = System.Environment.UserName;
-                logStream = new FileStream(baseDirectory + StringTable.c2956503370bf8d3921dce2754ad7d696(1303199), System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+                logStream = new FileStream(baseDirectory + StringTable.Get(1303199), System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
                 logWriter = new System.IO.StreamWriter(logStream);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440000));
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(1303244) + sql);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440215) + errorMessage);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440244) + methodName);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440273) + stackTrace);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440302) + machineName);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440331) + processorCount);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440360) + osVersion);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440389) + workingSet);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440418) + (shutdownStarted ? StringTable.c2956503370bf8d3921dce2754ad7d696(253779) : StringTable.c2956503370bf8d3921dce2754ad7d696(345720)));
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(440447) + userName);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(441104) + System.DateTime.Now.ToString());
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(1303273) + Connection.State);
-                logWriter.WriteLine(StringTable.c2956503370bf8d3921dce2754ad7d696(441133));
+                logWriter.WriteLine(StringTable.Get(440000));
+                logWriter.WriteLine(StringTable.Get(1303244) + sql);
+                logWriter.WriteLine(StringTable.Get(440215) + errorMessage);
+                logWriter.WriteLine(StringTable.Get(440244) + methodName);
+                logWriter.WriteLine(StringTable.Get(440273) + stackTrace);
+                logWriter.WriteLine(StringTable.Get(440302) + machineName);
+                logWriter.WriteLine(StringTable.Get(440331) + processorCount);
+                logWriter.WriteLine(StringTable.Get(440360) + osVersion);
+                logWriter.WriteLine(StringTable.Get(440389) + workingSet);
+                logWriter.WriteLine(StringTable.Get(440418) + (shutdownStarted ? StringTable.Get(253779) : StringTable.Get(345720)));
+                logWriter.WriteLine(StringTable.Get(440447) + userName);
+                logWriter.WriteLine(StringTable.Get(441104) + System.DateTime.Now.ToString());
+                logWriter.WriteLine(StringTable.Get(1303273) + Connection.State);
+                logWriter.WriteLine(StringTable.Get(441133));
                 logWriter.Close();
                 logStream.Close();
             }
             catch (System.Exception ex)
             {   int lineNumber = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)))
-                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.c2956503370bf8d3921dce2754ad7d696(18537)).Index > 0)
-                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.c2956503370bf8d3921dce2754ad7d696(18548), 0) + 6));
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.Get(18537)))
+                {   if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.Get(18537)).Index > 0)
+                    {   lineNumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.Get(18548), 0) + 6));
                     }
                 }
-                Message += System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18561) + ex.Message + System.Environment.NewLine + StringTable.c2956503370bf8d3921dce2754ad7d696(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.c2956503370bf8d3921dce2754ad7d696(18629) + lineNumber;
+                Message += System.Environment.NewLine + StringTable.Get(18561) + ex.Message + System.Environment.NewLine + StringTable.Get(18925) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.Get(18629) + lineNumber;
                 if (Connection.State == System.Data.ConnectionState.Open)
                 {   Connection.Close();
                 }

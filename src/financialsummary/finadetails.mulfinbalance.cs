@@ -46,7 +46,7 @@ namespace financialsummary
                 lcFirmfil = "select all distinct comp_code from oraddbd.finstdetreg where firmnumber=:firmfilter ";
 
                 lcSqlstatement = string.Empty;
-                lcSqlstatement = StringTable.DecodeString(85913) + lcFirmfil;
+                lcSqlstatement = StringTable.Get(85913) + lcFirmfil;
                  
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.SelectCommand.BindByName = true;
@@ -83,10 +83,10 @@ namespace financialsummary
                         if (loLdcommon.gnSubho == 1)
                         {
                             int d = 0;
-                            str1 = StringTable.DecodeString(1418);
+                            str1 = StringTable.Get(1418);
                             for (d = 0; d <= loLdcommon.gaSubbranchho.Length - 1; d++)
                             {
-                                str1 = str1 + "'" + loLdcommon.gaSubbranchho[d] + StringTable.DecodeString(1472);
+                                str1 = str1 + "'" + loLdcommon.gaSubbranchho[d] + StringTable.Get(1472);
                                 if (d + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[d + 1].Trim() != string.Empty)
@@ -95,7 +95,7 @@ namespace financialsummary
                                     }
                                     else
                                     {
-                                        str1 += StringTable.DecodeString(1486);
+                                        str1 += StringTable.Get(1486);
                                         break;
                                     }
                                 }
@@ -106,40 +106,40 @@ namespace financialsummary
                                 loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
                             {
                                 d = 0;
-                                str2 += StringTable.DecodeString(1418);
+                                str2 += StringTable.Get(1418);
                                 for (d = 0; d <= loLdcommon.gaSubbranchcode.Length - 1; d++)
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        str2 = str2 + " family_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " family_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        str2 = str2 + " subfamily_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " subfamily_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        str2 = str2 + StringTable.DecodeString(1561) + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        str2 = str2 + " curdealer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " curdealer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
-                                        str2 = str2 + StringTable.DecodeString(1561) + loLdcommon.gaSubbranchcode[d] + "' and curdealer_code = '" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + "' and curdealer_code = '" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        str2 = str2 + " teamleader_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " teamleader_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        str2 = str2 + " introducer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " introducer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else
                                     {
-                                        str2 = str2 + " relationship_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.DecodeString(1472);
+                                        str2 = str2 + " relationship_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     if (d + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
@@ -149,7 +149,7 @@ namespace financialsummary
                                         }
                                         else
                                         {
-                                            str2 += StringTable.DecodeString(1486);
+                                            str2 += StringTable.Get(1486);
                                             break;
                                         }
                                     }
@@ -158,7 +158,7 @@ namespace financialsummary
                         }
                         else
                         {
-                            str1 = " and janflr4 = '" + loLdcommon.gcBranchcode + StringTable.DecodeString(1472);
+                            str1 = " and janflr4 = '" + loLdcommon.gcBranchcode + StringTable.Get(1472);
                         }
                     }
 
@@ -172,225 +172,225 @@ namespace financialsummary
                     switch (k)
                     {
                         case 0:
-                            lcFirmcode += StringTable.DecodeString(86211);
-                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86232) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
-                            lcFirmcode += StringTable.DecodeString(86320);
-                            lcFirmcode += StringTable.DecodeString(86407);
-                            lcFirmcode += StringTable.DecodeString(86434);
-                            lcFirmcode += StringTable.DecodeString(86465);
+                            lcFirmcode += StringTable.Get(86211);
+                            lcFirmcode = lcFirmcode + StringTable.Get(86232) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(51662);
+                            lcFirmcode += StringTable.Get(86320);
+                            lcFirmcode += StringTable.Get(86407);
+                            lcFirmcode += StringTable.Get(86434);
+                            lcFirmcode += StringTable.Get(86465);
                             break;
                         case 1:
-                            lcFirmcode += StringTable.DecodeString(86516);
-                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
-                            lcFirmcode += StringTable.DecodeString(86606);
-                            lcFirmcode += StringTable.DecodeString(63009);
-                            lcFirmcode += StringTable.DecodeString(86695);
-                            lcFirmcode += StringTable.DecodeString(86728);
+                            lcFirmcode += StringTable.Get(86516);
+                            lcFirmcode = lcFirmcode + StringTable.Get(86539) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(51662);
+                            lcFirmcode += StringTable.Get(86606);
+                            lcFirmcode += StringTable.Get(63009);
+                            lcFirmcode += StringTable.Get(86695);
+                            lcFirmcode += StringTable.Get(86728);
                             break;
                         case 2:
-                            lcFirmcode += StringTable.DecodeString(86516);
-                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
-                            lcFirmcode += StringTable.DecodeString(86606);
-                            lcFirmcode += StringTable.DecodeString(63009);
-                            lcFirmcode += StringTable.DecodeString(86695);
-                            lcFirmcode += StringTable.DecodeString(86781);
+                            lcFirmcode += StringTable.Get(86516);
+                            lcFirmcode = lcFirmcode + StringTable.Get(86539) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(51662);
+                            lcFirmcode += StringTable.Get(86606);
+                            lcFirmcode += StringTable.Get(63009);
+                            lcFirmcode += StringTable.Get(86695);
+                            lcFirmcode += StringTable.Get(86781);
                             break;
                         case 3:
-                            lcFirmcode += StringTable.DecodeString(86516);
-                            lcFirmcode = lcFirmcode + StringTable.DecodeString(86539) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(51662);
-                            lcFirmcode += StringTable.DecodeString(86606);
-                            lcFirmcode += StringTable.DecodeString(63009);
-                            lcFirmcode += StringTable.DecodeString(86695);
-                            lcFirmcode += StringTable.DecodeString(86836);
+                            lcFirmcode += StringTable.Get(86516);
+                            lcFirmcode = lcFirmcode + StringTable.Get(86539) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(51662);
+                            lcFirmcode += StringTable.Get(86606);
+                            lcFirmcode += StringTable.Get(63009);
+                            lcFirmcode += StringTable.Get(86695);
+                            lcFirmcode += StringTable.Get(86836);
                             break;
                     }
 
                     if (k == 0)
                     {
-                        lcCompcode = lcCompcode + StringTable.DecodeString(86891) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(1472);
+                        lcCompcode = lcCompcode + StringTable.Get(86891) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(1472);
                     }
                     if (k > 0)
                     {
-                        lcCompcode = lcCompcode + StringTable.DecodeString(86934) + dtFinstmtdetails.Rows[k][StringTable.DecodeString(86297)] + StringTable.DecodeString(1472);
+                        lcCompcode = lcCompcode + StringTable.Get(86934) + dtFinstmtdetails.Rows[k][StringTable.Get(86297)] + StringTable.Get(1472);
                     }
                    
                 }
                
-                lcCompcode = StringTable.DecodeString(86985) + lcCompcode + StringTable.DecodeString(87018);
-                lcCompcode += StringTable.DecodeString(87148);
+                lcCompcode = StringTable.Get(86985) + lcCompcode + StringTable.Get(87018);
+                lcCompcode += StringTable.Get(87148);
                 if (k == 1)
                 {
-                    lcFirmcode += StringTable.DecodeString(87255);
+                    lcFirmcode += StringTable.Get(87255);
                 }
                 else if (k == 2)
                 {
-                    lcFirmcode += StringTable.DecodeString(87382);
+                    lcFirmcode += StringTable.Get(87382);
                 }
                 else if (k == 3)
                 {
-                    lcFirmcode += StringTable.DecodeString(87469);
+                    lcFirmcode += StringTable.Get(87469);
                 }
 
                 switch (tnAngleselection)
                 {
                     case 1:
-                        lcSqlstatement = StringTable.DecodeString(87514);
-                        lcSqlstatement += StringTable.DecodeString(87605);
-                        lcSqlstatement += StringTable.DecodeString(87692);
-                        lcSqlstatement += StringTable.DecodeString(87781);
-                        lcSqlstatement += StringTable.DecodeString(87868);
-                        lcSqlstatement += StringTable.DecodeString(87941);
-                        lcSqlstatement += StringTable.DecodeString(88016);
-                        lcSqlstatement += StringTable.DecodeString(88097);
-                        lcSqlstatement += StringTable.DecodeString(88180);
-                        lcSqlstatement += StringTable.DecodeString(88269);
-                        lcSqlstatement += StringTable.DecodeString(88372);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(88506);
-                        lcSqlstatement += StringTable.DecodeString(88593);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(88666);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(88715);
-                        lcSqlstatement += StringTable.DecodeString(88593);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(88802);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(88851);
-                        lcSqlstatement += StringTable.DecodeString(88938);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89011);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89060);
-                        lcSqlstatement += StringTable.DecodeString(88938);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89147);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89196);
-                        lcSqlstatement += StringTable.DecodeString(89285);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89360);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89411);
-                        lcSqlstatement += StringTable.DecodeString(89285);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89500);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89551);
-                        lcSqlstatement += StringTable.DecodeString(89640);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89715);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89766);
-                        lcSqlstatement += StringTable.DecodeString(89640);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(89855);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(89906);
-                        lcSqlstatement += StringTable.DecodeString(89993);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(90066);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(90115);
-                        lcSqlstatement += StringTable.DecodeString(89993);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(90202);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(90251);
-                        lcSqlstatement += StringTable.DecodeString(90342);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(90419);
-                        lcSqlstatement += StringTable.DecodeString(88483);
-                        lcSqlstatement += StringTable.DecodeString(90472);
-                        lcSqlstatement += StringTable.DecodeString(90342);
-                        lcSqlstatement += StringTable.DecodeString(63009);
-                        lcSqlstatement += StringTable.DecodeString(86695);
-                        lcSqlstatement += StringTable.DecodeString(90563);
-                        lcSqlstatement += StringTable.DecodeString(90614);
-                        lcSqlstatement += StringTable.DecodeString(90723);
-                        lcSqlstatement += StringTable.DecodeString(90812);
-                        lcSqlstatement += StringTable.DecodeString(90909);
-                        lcSqlstatement += StringTable.DecodeString(91004);
-                        lcSqlstatement += StringTable.DecodeString(91105);
-                        lcSqlstatement += StringTable.DecodeString(91192);
-                        lcSqlstatement += StringTable.DecodeString(91281);
-                        lcSqlstatement += StringTable.DecodeString(91378);
-                        lcSqlstatement += StringTable.DecodeString(91475);
-                        lcSqlstatement += StringTable.DecodeString(91580);
-                        lcSqlstatement += StringTable.DecodeString(91699);
-                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(10832);
-                        lcSqlstatement += StringTable.DecodeString(91826);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(91893) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(91968);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(92003) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
-                        lcSqlstatement += StringTable.DecodeString(92115);
-                        lcSqlstatement += StringTable.DecodeString(54532);
+                        lcSqlstatement = StringTable.Get(87514);
+                        lcSqlstatement += StringTable.Get(87605);
+                        lcSqlstatement += StringTable.Get(87692);
+                        lcSqlstatement += StringTable.Get(87781);
+                        lcSqlstatement += StringTable.Get(87868);
+                        lcSqlstatement += StringTable.Get(87941);
+                        lcSqlstatement += StringTable.Get(88016);
+                        lcSqlstatement += StringTable.Get(88097);
+                        lcSqlstatement += StringTable.Get(88180);
+                        lcSqlstatement += StringTable.Get(88269);
+                        lcSqlstatement += StringTable.Get(88372);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(88506);
+                        lcSqlstatement += StringTable.Get(88593);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(88666);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(88715);
+                        lcSqlstatement += StringTable.Get(88593);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(88802);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(88851);
+                        lcSqlstatement += StringTable.Get(88938);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89011);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89060);
+                        lcSqlstatement += StringTable.Get(88938);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89147);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89196);
+                        lcSqlstatement += StringTable.Get(89285);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89360);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89411);
+                        lcSqlstatement += StringTable.Get(89285);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89500);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89551);
+                        lcSqlstatement += StringTable.Get(89640);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89715);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89766);
+                        lcSqlstatement += StringTable.Get(89640);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(89855);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(89906);
+                        lcSqlstatement += StringTable.Get(89993);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(90066);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(90115);
+                        lcSqlstatement += StringTable.Get(89993);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(90202);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(90251);
+                        lcSqlstatement += StringTable.Get(90342);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(90419);
+                        lcSqlstatement += StringTable.Get(88483);
+                        lcSqlstatement += StringTable.Get(90472);
+                        lcSqlstatement += StringTable.Get(90342);
+                        lcSqlstatement += StringTable.Get(63009);
+                        lcSqlstatement += StringTable.Get(86695);
+                        lcSqlstatement += StringTable.Get(90563);
+                        lcSqlstatement += StringTable.Get(90614);
+                        lcSqlstatement += StringTable.Get(90723);
+                        lcSqlstatement += StringTable.Get(90812);
+                        lcSqlstatement += StringTable.Get(90909);
+                        lcSqlstatement += StringTable.Get(91004);
+                        lcSqlstatement += StringTable.Get(91105);
+                        lcSqlstatement += StringTable.Get(91192);
+                        lcSqlstatement += StringTable.Get(91281);
+                        lcSqlstatement += StringTable.Get(91378);
+                        lcSqlstatement += StringTable.Get(91475);
+                        lcSqlstatement += StringTable.Get(91580);
+                        lcSqlstatement += StringTable.Get(91699);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.Get(10832);
+                        lcSqlstatement += StringTable.Get(91826);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(91893) + tdStartdate.ToString("yyyyMMdd") + StringTable.Get(91968);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(92003) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
+                        lcSqlstatement += StringTable.Get(92115);
+                        lcSqlstatement += StringTable.Get(54532);
                         lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
-                        lcSqlstatement += StringTable.DecodeString(13742);
-                        lcSqlstatement += StringTable.DecodeString(92210);
+                        lcSqlstatement += StringTable.Get(13742);
+                        lcSqlstatement += StringTable.Get(92210);
                         break;
                     case 2:
-                        lcSqlstatement = StringTable.DecodeString(92297);
-                        lcSqlstatement += StringTable.DecodeString(92461);
-                        lcSqlstatement += StringTable.DecodeString(92536);
-                        lcSqlstatement += StringTable.DecodeString(92710);
-                        lcSqlstatement += StringTable.DecodeString(92884);
-                        lcSqlstatement += StringTable.DecodeString(93058);
-                        lcSqlstatement += StringTable.DecodeString(93232);
-                        lcSqlstatement += StringTable.DecodeString(93412);
-                        lcSqlstatement += StringTable.DecodeString(93592);
-                        lcSqlstatement += StringTable.DecodeString(93772);
-                        lcSqlstatement += StringTable.DecodeString(93952);
-                        lcSqlstatement += StringTable.DecodeString(94126);
-                        lcSqlstatement += StringTable.DecodeString(94300);
-                        lcSqlstatement += StringTable.DecodeString(94486);
-                        lcSqlstatement += StringTable.DecodeString(94670);
-                        lcSqlstatement += StringTable.DecodeString(94789);
-                        lcSqlstatement += StringTable.DecodeString(94951);
-                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(95038);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(95200);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
-                        lcSqlstatement += StringTable.DecodeString(95243);
+                        lcSqlstatement = StringTable.Get(92297);
+                        lcSqlstatement += StringTable.Get(92461);
+                        lcSqlstatement += StringTable.Get(92536);
+                        lcSqlstatement += StringTable.Get(92710);
+                        lcSqlstatement += StringTable.Get(92884);
+                        lcSqlstatement += StringTable.Get(93058);
+                        lcSqlstatement += StringTable.Get(93232);
+                        lcSqlstatement += StringTable.Get(93412);
+                        lcSqlstatement += StringTable.Get(93592);
+                        lcSqlstatement += StringTable.Get(93772);
+                        lcSqlstatement += StringTable.Get(93952);
+                        lcSqlstatement += StringTable.Get(94126);
+                        lcSqlstatement += StringTable.Get(94300);
+                        lcSqlstatement += StringTable.Get(94486);
+                        lcSqlstatement += StringTable.Get(94670);
+                        lcSqlstatement += StringTable.Get(94789);
+                        lcSqlstatement += StringTable.Get(94951);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.Get(95038);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.Get(95200);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
+                        lcSqlstatement += StringTable.Get(95243);
                         lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
-                        lcSqlstatement += StringTable.DecodeString(95397);
-                        lcSqlstatement += StringTable.DecodeString(95561);
+                        lcSqlstatement += StringTable.Get(95397);
+                        lcSqlstatement += StringTable.Get(95561);
                         break;
 
                     case 3:
-                        lcSqlstatement = StringTable.DecodeString(92297);
-                        lcSqlstatement += StringTable.DecodeString(92461);
-                        lcSqlstatement += StringTable.DecodeString(92536);
-                        lcSqlstatement += StringTable.DecodeString(92710);
-                        lcSqlstatement += StringTable.DecodeString(92884);
-                        lcSqlstatement += StringTable.DecodeString(93058);
-                        lcSqlstatement += StringTable.DecodeString(93232);
-                        lcSqlstatement += StringTable.DecodeString(93412);
-                        lcSqlstatement += StringTable.DecodeString(93592);
-                        lcSqlstatement += StringTable.DecodeString(93772);
-                        lcSqlstatement += StringTable.DecodeString(93952);
-                        lcSqlstatement += StringTable.DecodeString(94126);
-                        lcSqlstatement += StringTable.DecodeString(94300);
-                        lcSqlstatement += StringTable.DecodeString(94486);
-                        lcSqlstatement += StringTable.DecodeString(95721);
-                        lcSqlstatement += StringTable.DecodeString(95846);
-                        lcSqlstatement += StringTable.DecodeString(96020);
-                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.DecodeString(96113);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.DecodeString(95200);
-                        lcSqlstatement = lcSqlstatement + StringTable.DecodeString(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.DecodeString(92078);
-                        lcSqlstatement += StringTable.DecodeString(95243);
+                        lcSqlstatement = StringTable.Get(92297);
+                        lcSqlstatement += StringTable.Get(92461);
+                        lcSqlstatement += StringTable.Get(92536);
+                        lcSqlstatement += StringTable.Get(92710);
+                        lcSqlstatement += StringTable.Get(92884);
+                        lcSqlstatement += StringTable.Get(93058);
+                        lcSqlstatement += StringTable.Get(93232);
+                        lcSqlstatement += StringTable.Get(93412);
+                        lcSqlstatement += StringTable.Get(93592);
+                        lcSqlstatement += StringTable.Get(93772);
+                        lcSqlstatement += StringTable.Get(93952);
+                        lcSqlstatement += StringTable.Get(94126);
+                        lcSqlstatement += StringTable.Get(94300);
+                        lcSqlstatement += StringTable.Get(94486);
+                        lcSqlstatement += StringTable.Get(95721);
+                        lcSqlstatement += StringTable.Get(95846);
+                        lcSqlstatement += StringTable.Get(96020);
+                        lcSqlstatement = lcSqlstatement + lcFirmcode + lcCompcode + StringTable.Get(96113);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.Get(95200);
+                        lcSqlstatement = lcSqlstatement + StringTable.Get(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
+                        lcSqlstatement += StringTable.Get(95243);
                         lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
-                        lcSqlstatement += StringTable.DecodeString(96222);
-                        lcSqlstatement += StringTable.DecodeString(96404);
+                        lcSqlstatement += StringTable.Get(96222);
+                        lcSqlstatement += StringTable.Get(96404);
                         break;
                 }
                 
@@ -426,7 +426,7 @@ namespace financialsummary
                 {
                     loLdcommon.gcConn.Close();
                 }
-                loLdcommon.WriteToErrorLog(StringTable.DecodeString(96576), ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber,
+                loLdcommon.WriteToErrorLog(StringTable.Get(96576), ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber,
                 loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSqlstatement);
 
                 return null;
