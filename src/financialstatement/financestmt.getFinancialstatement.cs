@@ -46,7 +46,7 @@ namespace financialstatement
                 string lcWhereExchange = "";
                 string lcWhereBranch = "";
                 string lcByangle;
-                string tcMainstring1 = loLdcommon.gcFinancialsorting.Trim(); ;
+                string lcFinancialsorting = loLdcommon.gcFinancialsorting.Trim(); ;
 
                 DataSet loDataset = new DataSet();
                 DataTable loDatatable = new DataTable();
@@ -230,7 +230,7 @@ namespace financialstatement
                     case 3:
                     case 8:
                     case 9:
-                        lcByangle = tcMainstring1 == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
+                        lcByangle = lcFinancialsorting == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2455);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2538);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2617);
@@ -425,7 +425,7 @@ namespace financialstatement
                     case 13:
                     case 18:
                     case 19:
-                        lcByangle = tcMainstring1 == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
+                        lcByangle = lcFinancialsorting == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2455);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(14158);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(4471);
@@ -598,7 +598,7 @@ namespace financialstatement
                         break;
 
                     case 23:
-                        lcByangle = tcMainstring1 == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
+                        lcByangle = lcFinancialsorting == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2455);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(14158);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(4471);
@@ -757,7 +757,7 @@ namespace financialstatement
                     case 103:
                     case 108:
                     case 109:
-                        lcByangle = tcMainstring1 == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
+                        lcByangle = lcFinancialsorting == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2455);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2538);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2617);
@@ -922,7 +922,7 @@ namespace financialstatement
                     case 113:
                     case 118:
                     case 119:
-                        lcByangle = tcMainstring1 == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
+                        lcByangle = lcFinancialsorting == "PRODUCT" ? "b.cxn_SubsectionDesC" : "c.Cxn_codedes"; 
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(2455);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(14158);
                         lcQueryfstmt = lcQueryfstmt + StringTable.Get(4471);

@@ -23,9 +23,9 @@ namespace financialsummary
             string strnext = string.Empty;
             string strsegmentselection;
             DateTime nextday;
-            DateTime nextday2;
-            DateTime daynext1;
-            DateTime daynext2;
+            DateTime nextbusinessday1;
+            DateTime nextbusinessday2;
+            DateTime nextbusinessday3;
             string strzonefilter;
             string strregionfilter;
             string strbranchfilter;
@@ -217,7 +217,7 @@ namespace financialsummary
                         nextday = nextday.AddDays(1.00);
                     }
 
-                    nextday2 = nextday;
+                    nextbusinessday1 = nextday;
                     // Dateadd(DD,2,'&lcperiodenddate') 
                     nextday = nextday.AddDays(1.00);
 
@@ -225,7 +225,7 @@ namespace financialsummary
                     {
                         nextday = nextday.AddDays(1.00);
                     }
-                    daynext1 = nextday;
+                    nextbusinessday2 = nextday;
 
                     // Dateadd(DD,3,'&lcperiodenddate') 
                     nextday = nextday.AddDays(1.00);
@@ -234,7 +234,7 @@ namespace financialsummary
                     {
                         nextday = nextday.AddDays(1.00);
                     }
-                    daynext2 = nextday;
+                    nextbusinessday3 = nextday;
                     #endregion
 
                     #region Zone filter
@@ -288,7 +288,7 @@ namespace financialsummary
                             strselect = strselect + StringTable.Get(2617) + StringTable.Get(51524);
 
                             // Two settlement groups per business day, each with a regular and a closing part
-                            DateTime[] settlementdates = { tdEnddate, nextday2, daynext1, daynext2, tdLastdate };
+                            DateTime[] settlementdates = { tdEnddate, nextbusinessday1, nextbusinessday2, nextbusinessday3, tdLastdate };
                             int[] closingparts = { 99495, 99542, 99589, 99644, 99699, 99754, 99809, 99864, 99919, 99972 };
                             for (int dateindex = 0; dateindex < settlementdates.Length; dateindex++)
                             {

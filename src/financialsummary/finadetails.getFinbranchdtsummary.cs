@@ -17,7 +17,7 @@ namespace financialsummary
             string lcZoneformat, lcRegionformat, lcSecurityfilter;
             int lnCounter;
             string lcDateFilter, lcProduct;
-            int ln322;
+            int lnLinenumber;
             List<OracleParameter> loParameters = new List<OracleParameter>();
             
             try
@@ -260,18 +260,18 @@ namespace financialsummary
             catch (Exception ex)
             {
 
-                ln322 = 0;
+                lnLinenumber = 0;
                 // Takes the line number from the first ":line N" in the stack trace, which exists
                 // only when debug symbols are deployed, and keeps 0 otherwise.
                 if ((Regex.IsMatch(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d")))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d").Index) > 0)
                     {
-                        ln322 = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }
                 }
                 loLdcommon.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "File Path: " +
-                    System.Reflection.MethodBase.GetCurrentMethod().Name + " , Line No.: " + ln322;
+                    System.Reflection.MethodBase.GetCurrentMethod().Name + " , Line No.: " + lnLinenumber;
                 if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();

@@ -73,8 +73,8 @@ namespace financialsummary
                     lcPrdfil = " and prd_code in(" + tcProductfilter.Replace("'", "''") + ") ";
                 }
 
-                string str1 = "";
-                string str2 = "";
+                string lcSubbranchho = "";
+                string lcSubbranchcode = "";
 
                 if (loLdcommon.gcBranchid.Substring(0, 1) == "H")
                 {
@@ -83,19 +83,19 @@ namespace financialsummary
                         if (loLdcommon.gnSubho == 1)
                         {
                             int d = 0;
-                            str1 = StringTable.Get(1418);
+                            lcSubbranchho = StringTable.Get(1418);
                             for (d = 0; d <= loLdcommon.gaSubbranchho.Length - 1; d++)
                             {
-                                str1 = str1 + "'" + loLdcommon.gaSubbranchho[d] + StringTable.Get(1472);
+                                lcSubbranchho = lcSubbranchho + "'" + loLdcommon.gaSubbranchho[d] + StringTable.Get(1472);
                                 if (d + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[d + 1].Trim() != string.Empty)
                                     {
-                                        str1 += " ";
+                                        lcSubbranchho += " ";
                                     }
                                     else
                                     {
-                                        str1 += StringTable.Get(1486);
+                                        lcSubbranchho += StringTable.Get(1486);
                                         break;
                                     }
                                 }
@@ -106,50 +106,50 @@ namespace financialsummary
                                 loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
                             {
                                 d = 0;
-                                str2 += StringTable.Get(1418);
+                                lcSubbranchcode += StringTable.Get(1418);
                                 for (d = 0; d <= loLdcommon.gaSubbranchcode.Length - 1; d++)
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        str2 = str2 + " family_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " family_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        str2 = str2 + " subfamily_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " subfamily_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        str2 = str2 + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        str2 = str2 + " curdealer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " curdealer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
-                                        str2 = str2 + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + "' and curdealer_code = '" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + StringTable.Get(1561) + loLdcommon.gaSubbranchcode[d] + "' and curdealer_code = '" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        str2 = str2 + " teamleader_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " teamleader_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        str2 = str2 + " introducer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " introducer_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     else
                                     {
-                                        str2 = str2 + " relationship_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
+                                        lcSubbranchcode = lcSubbranchcode + " relationship_code='" + loLdcommon.gaSubbranchcode[d] + StringTable.Get(1472);
                                     }
                                     if (d + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchcode[d + 1].Trim() != string.Empty)
                                         {
-                                            str2 += " ";
+                                            lcSubbranchcode += " ";
                                         }
                                         else
                                         {
-                                            str2 += StringTable.Get(1486);
+                                            lcSubbranchcode += StringTable.Get(1486);
                                             break;
                                         }
                                     }
@@ -158,7 +158,7 @@ namespace financialsummary
                         }
                         else
                         {
-                            str1 = " and janflr4 = '" + loLdcommon.gcBranchcode + StringTable.Get(1472);
+                            lcSubbranchho = " and janflr4 = '" + loLdcommon.gcBranchcode + StringTable.Get(1472);
                         }
                     }
 
@@ -335,7 +335,7 @@ namespace financialsummary
                         lcSqlstatement = lcSqlstatement + StringTable.Get(92003) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
                         lcSqlstatement += StringTable.Get(92115);
                         lcSqlstatement += StringTable.Get(54532);
-                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + lcSubbranchho + lcSubbranchcode + tcMainstring + tcSubstring;
                         lcSqlstatement += StringTable.Get(13742);
                         lcSqlstatement += StringTable.Get(92210);
                         break;
@@ -361,7 +361,7 @@ namespace financialsummary
                         lcSqlstatement = lcSqlstatement + StringTable.Get(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.Get(95200);
                         lcSqlstatement = lcSqlstatement + StringTable.Get(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
                         lcSqlstatement += StringTable.Get(95243);
-                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + lcSubbranchho + lcSubbranchcode + tcMainstring + tcSubstring;
                         lcSqlstatement += StringTable.Get(95397);
                         lcSqlstatement += StringTable.Get(95561);
                         break;
@@ -388,7 +388,7 @@ namespace financialsummary
                         lcSqlstatement = lcSqlstatement + StringTable.Get(95135) + tdStartdate.ToString("yyyyMMdd") + StringTable.Get(95200);
                         lcSqlstatement = lcSqlstatement + StringTable.Get(45316) + tdEnddate.ToString("yyyyMMdd") + StringTable.Get(92078);
                         lcSqlstatement += StringTable.Get(95243);
-                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + str1 + str2 + tcMainstring + tcSubstring;
+                        lcSqlstatement = lcSqlstatement + lcPrdfil + lcFirmfil + lcSubbranchho + lcSubbranchcode + tcMainstring + tcSubstring;
                         lcSqlstatement += StringTable.Get(96222);
                         lcSqlstatement += StringTable.Get(96404);
                         break;
