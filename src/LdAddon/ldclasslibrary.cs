@@ -512,7 +512,7 @@ namespace LdAddon
                     lnLineNum = 0;
                     if (Regex.IsMatch(exp.StackTrace, "Ldlibrary"))
                     {
-                        if ((Microsoft.VisualBasic.Conversion.Val(Regex.Match(exp.StackTrace, "Ldlibrary").Index) > 0))
+                        if (Regex.Match(exp.StackTrace, "Ldlibrary").Index > 0)
                         {
                             lnLineNum = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(exp.StackTrace, @"line (\d+)").Groups[1].Value));
                         }

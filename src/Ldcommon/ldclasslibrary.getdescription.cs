@@ -24,11 +24,6 @@ namespace Ldcommon
             Int64 iiCount = 0;
             try
             {
-
-                laTbcode = new DataTable();
-                liSeek = 0;
-                iiCount = 0;
-
                 laTbcode = toDbfalias;
 
                 iiCount = laTbcode.Rows.Count;
@@ -128,9 +123,6 @@ namespace Ldcommon
                         gcErrormessage = "";
                         return emResult;
                 }
-
-                // A new working table, so the caller's toDbfalias keeps its rows.
-                laTbcode = new DataTable();
 
                 // From here on the lookup uses the second table, which must have a CSCRIPCODE
                 // column for Select and a CDESC column for the switch below.

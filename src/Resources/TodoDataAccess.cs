@@ -204,7 +204,7 @@ namespace Resources
                 {   sql += StringTable.Get(1301616) + EscapeSql(filter4) + StringTable.Get(1472);
                 }
                 Adapter = new OracleDataAdapter(sql, Connection);
-                int filled = Adapter.Fill(table);
+                Adapter.Fill(table);
                 if (table.Rows.Count == 0)
                 {   Message = StringTable.Get(1301709);
                     if (Connection.State == System.Data.ConnectionState.Open)
@@ -269,7 +269,7 @@ namespace Resources
                 sql += StringTable.Get(1303008) + EscapeSql(condition) + StringTable.Get(199289);
                 sql += StringTable.Get(1303079) + EscapeSql(sector) + StringTable.Get(1472);
                 Adapter = new OracleDataAdapter(sql, Connection);
-                int filled = Adapter.Fill(table);
+                Adapter.Fill(table);
                 if (table.Rows.Count == 0)
                 {   Message = StringTable.Get(1301709);
                     if (Connection.State == System.Data.ConnectionState.Open)
@@ -304,7 +304,7 @@ namespace Resources
         {   System.IO.FileStream logStream = null;
             System.IO.StreamWriter logWriter = null;
             try
-            {   string baseDirectory = System.AppDomain.CurrentDomain.BaseDirectory.ToString();
+            {   string baseDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
                 if (!System.IO.Directory.Exists(baseDirectory + StringTable.Get(439932)))
                 {   System.IO.Directory.CreateDirectory(baseDirectory + StringTable.Get(439932));
                 }

@@ -578,7 +578,7 @@ namespace financialstatement
                 lnResultcls = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":line \d+$"))
                 {
-                    if (Conversion.Val((Regex.Match(ex.StackTrace, @":line \d+$").Index)) > 0)
+                    if (Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
                         lnResultcls = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }

@@ -46,7 +46,7 @@ namespace financialstatement
                 string lcWhereExchange = "";
                 string lcWhereBranch = "";
                 string lcByangle;
-                string lcFinancialsorting = loLdcommon.gcFinancialsorting.Trim(); ;
+                string lcFinancialsorting = loLdcommon.gcFinancialsorting.Trim();
 
                 DataSet loDataset = new DataSet();
                 DataTable loDatatable = new DataTable();
@@ -73,7 +73,7 @@ namespace financialstatement
                 }
                 else 
                 {
-                    lcWhere2 = "(a.glm_trxdte >= to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy')" + " and " + "a.glm_trxdte <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))"; ;
+                    lcWhere2 = "(a.glm_trxdte >= to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy')" + " and " + "a.glm_trxdte <= to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))";
                     lcWhere3 = "(a.glm_trxdte < to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/Mon/yyyy'))";
                 }
 

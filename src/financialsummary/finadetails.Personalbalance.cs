@@ -89,7 +89,7 @@ namespace financialsummary
 
                     // Builds a named placeholder for each allowed centre, for example " and
                     // nvl(...,' ') in (:responsecenter0,:responsecenter1,:responsecenter2)" for
-                    // three rows. Values are bound at 239, not pasted into the SQL. A null
+                    // three rows. Values are bound below, not pasted into the SQL. A null
                     // response centre is compared as a single space.
                     lcCndynamiccode = " and nvl( micntransactionheader.responsecenter ,' ') in (";
 
@@ -184,9 +184,9 @@ namespace financialsummary
                     lcSqlstatement += " AND capimccybalance.personalcode = ldapppersonal.personalcode";
                     lcSqlstatement += Environment.NewLine;
 
-                    // The same response-centre fragment and placeholder names are also added at
-                    // 190. With BindByName one bound parameter fills every occurrence of its name,
-                    // just as :clientcode is bound once for both UNION branches.
+                    // The same response-centre fragment and placeholder names are also added to
+                    // the UNION's second query below. With BindByName one bound parameter fills
+                    // every occurrence of its name, just as :clientcode is bound once for both.
                     lcSqlstatement = lcSqlstatement + " WHERE capimccybalance.clientnumber = :clientcode" + "" + lcCndynamiccode + Environment.NewLine;
 
                     lcSqlstatement += "And capimccybalance.invoicedetseqno      = miclient.primaryinvoicedetailseqno";
@@ -278,7 +278,7 @@ namespace financialsummary
                     Ldcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firmnumber", Ldcommon.gcFirmnumber));
                 }
 
-                int interrow = Ldcommon.moDataadapter.Fill(loDatatableforbalance);
+                Ldcommon.moDataadapter.Fill(loDatatableforbalance);
 
                 // On success gcErrormessage holds the row count, so a non-empty message does not
                 // by itself mean failure. The caller must check for a null return.
@@ -296,7 +296,7 @@ namespace financialsummary
 
                 if (Regex.IsMatch(tException.StackTrace, @"\.cs:line \d+") == true)
                 {
-                    if (Convert.ToInt32(Conversion.Val(Regex.Match(tException.StackTrace, @"\.cs:line \d+").Index)) > 0)
+                    if (Regex.Match(tException.StackTrace, @"\.cs:line \d+").Index > 0)
                         lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(tException.StackTrace, @"line (\d+)").Groups[1].Value));
                 }
 

@@ -201,9 +201,9 @@ namespace financialsummary
                     tdEnddate = tdEnddate.AddDays(1.00);
                     tdLastdate = tdLastdate.AddDays(1.00);
 
-                    if (((DayOfWeek)tdEnddate.DayOfWeek).ToString().ToUpper() == "SATURDAY" || ((DayOfWeek)tdEnddate.DayOfWeek).ToString().ToUpper() == "SUNDAY")
+                    if (tdEnddate.DayOfWeek.ToString().ToUpper() == "SATURDAY" || tdEnddate.DayOfWeek.ToString().ToUpper() == "SUNDAY")
                     {
-                        while (((DayOfWeek)tdEnddate.DayOfWeek).ToString().ToUpper() == "SATURDAY" || ((DayOfWeek)tdEnddate.DayOfWeek).ToString().ToUpper() == "SUNDAY")
+                        while (tdEnddate.DayOfWeek.ToString().ToUpper() == "SATURDAY" || tdEnddate.DayOfWeek.ToString().ToUpper() == "SUNDAY")
                         {
                             tdEnddate = tdEnddate.AddDays(1.00);
                         }
@@ -212,7 +212,7 @@ namespace financialsummary
                     // Dateadd(DD,1,'&lcperiodenddate') 
                     nextday = tdEnddate.AddDays(1.00);
 
-                    while (((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SATURDAY" || ((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SUNDAY")
+                    while (nextday.DayOfWeek.ToString().ToUpper() == "SATURDAY" || nextday.DayOfWeek.ToString().ToUpper() == "SUNDAY")
                     {
                         nextday = nextday.AddDays(1.00);
                     }
@@ -221,7 +221,7 @@ namespace financialsummary
                     // Dateadd(DD,2,'&lcperiodenddate') 
                     nextday = nextday.AddDays(1.00);
 
-                    while (((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SATURDAY" || ((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SUNDAY")
+                    while (nextday.DayOfWeek.ToString().ToUpper() == "SATURDAY" || nextday.DayOfWeek.ToString().ToUpper() == "SUNDAY")
                     {
                         nextday = nextday.AddDays(1.00);
                     }
@@ -230,7 +230,7 @@ namespace financialsummary
                     // Dateadd(DD,3,'&lcperiodenddate') 
                     nextday = nextday.AddDays(1.00);
 
-                    while (((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SATURDAY" || ((DayOfWeek)nextday.DayOfWeek).ToString().ToUpper() == "SUNDAY")
+                    while (nextday.DayOfWeek.ToString().ToUpper() == "SATURDAY" || nextday.DayOfWeek.ToString().ToUpper() == "SUNDAY")
                     {
                         nextday = nextday.AddDays(1.00);
                     }

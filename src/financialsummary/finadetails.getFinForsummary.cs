@@ -240,7 +240,7 @@ namespace financialsummary
                 int lnrow = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line [0-9][0-9]*"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9][0-9]*").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9][0-9]*").Index > 0)
                     {
                         lnrow = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }

@@ -905,8 +905,8 @@ namespace financialsummary
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace,
                   "line"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace,
-                      "line").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace,
+                      "line").Index > 0)
                     {
                         lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @"line (\d+)").Groups[1].Value));
                     }

@@ -431,7 +431,7 @@ namespace financialsummary
                 int lnlineno = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loex.StackTrace, @"((.cs|.vb):line (?<l>\d*))"))
                 {
-                    if (Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loex.StackTrace, @"((.cs|.vb):line (?<l>\d*))").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(loex.StackTrace, @"((.cs|.vb):line (?<l>\d*))").Index > 0)
                     {
                         lnlineno = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }

@@ -265,7 +265,7 @@ namespace financialsummary
                 // only when debug symbols are deployed, and keeps 0 otherwise.
                 if ((Regex.IsMatch(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d")))
                 {
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, @":line\s\d\d\d\d\d\d|:line\s\d\d\d\d\d|:line\s\d\d\d|:line\s\d\d|:line\s\d").Index > 0)
                     {
                         lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value));
                     }

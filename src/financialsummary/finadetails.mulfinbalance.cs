@@ -400,7 +400,7 @@ namespace financialsummary
                     loLdcommon.moDataadapter.SelectCommand.BindByName = true;
                     loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmfilter", OracleDbType.Varchar2).Value = tcFirmfilter.Replace("'", "");
                 }
-                int lnRecbalance = loLdcommon.moDataadapter.Fill(dt);
+                loLdcommon.moDataadapter.Fill(dt);
 
                 loLdcommon.gcErrormessage = "Total Records Processed" + dt.Rows.Count.ToString();
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
