@@ -148,8 +148,7 @@ namespace LdAddon
                         }
                         lcExchangeclause = "  and exchangecode in (" + lcExchangebinds + ") ";
                     }
-                    lnLineNum = Math.Abs(tnAngleselection);
-                    switch (lnLineNum)
+                    switch (Math.Abs(tnAngleselection))
                     {
                         case 3:
                             lcSql = lcSql + " select  c.clientcode clientcode,  nvl(c.name,c.clientcode) description";

@@ -564,7 +564,7 @@ namespace financialstatement
                     loLdcommon.moDataadapter.SelectCommand.BindByName = true;
                     loLdcommon.moDataadapter.SelectCommand.Parameters.Add("mainstring", OracleDbType.Varchar2).Value = (object)tcMainstring ?? DBNull.Value;
                 }
-                lnResultcls = loLdcommon.moDataadapter.Fill(loClientinfo);
+                loLdcommon.moDataadapter.Fill(loClientinfo);
                 loLdcommon.gcErrormessage = "No of Rows Filled" + loClientinfo.Rows.Count;
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -1086,33 +1086,33 @@ namespace financialstatement
                 }
 
                 loLdcommon.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQueryfstmt, loLdcommon.gcConn);
-                int lnRows = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
 
                 for (int i = 0; i <= (loDatatable.Rows.Count - 1); i++)
                 {
                     if (System.Convert.ToString(loDatatable.Rows[i]["PRODUCT"]).Trim() != "N/A")
                     {
-                        string lcTempCol1 = string.Empty;
-                        string lcTempCol2 = string.Empty;
-                        string lcTempCol3 = string.Empty;
-                        string lcTempCol4 = string.Empty;
+                        string lcAcctcode = string.Empty;
+                        string lcDescription = string.Empty;
+                        string lcStocktype = string.Empty;
+                        string lcStockcountry = string.Empty;
 
                         if (System.Convert.ToInt32(loDatatable.Rows[i]["decryptsw"]) == 1)
                         {
-                            lcTempCol1 = DecryptValue(loDatatable.Rows[i]["ACCTCODE"].ToString(), tnDatasessionid, loLdcommon);
-                            lcTempCol2 = DecryptValue(loDatatable.Rows[i]["DESCRIPTION"].ToString(), tnDatasessionid, loLdcommon);
-                            lcTempCol3 = DecryptValue(loDatatable.Rows[i]["STOCKTYPE"].ToString(), tnDatasessionid, loLdcommon);
-                            lcTempCol4 = DecryptValue(loDatatable.Rows[i]["STOCKCOUNTRY"].ToString(), tnDatasessionid, loLdcommon);
+                            lcAcctcode = DecryptValue(loDatatable.Rows[i]["ACCTCODE"].ToString(), tnDatasessionid, loLdcommon);
+                            lcDescription = DecryptValue(loDatatable.Rows[i]["DESCRIPTION"].ToString(), tnDatasessionid, loLdcommon);
+                            lcStocktype = DecryptValue(loDatatable.Rows[i]["STOCKTYPE"].ToString(), tnDatasessionid, loLdcommon);
+                            lcStockcountry = DecryptValue(loDatatable.Rows[i]["STOCKCOUNTRY"].ToString(), tnDatasessionid, loLdcommon);
                         }
                         else
                         {
-                            lcTempCol1 = System.Convert.ToString(loDatatable.Rows[i]["ACCTCODE"]);
-                            lcTempCol2 = System.Convert.ToString(loDatatable.Rows[i]["DESCRIPTION"]);
-                            lcTempCol3 = System.Convert.ToString(loDatatable.Rows[i]["STOCKTYPE"]);
-                            lcTempCol4 = System.Convert.ToString(loDatatable.Rows[i]["STOCKCOUNTRY"]);
+                            lcAcctcode = System.Convert.ToString(loDatatable.Rows[i]["ACCTCODE"]);
+                            lcDescription = System.Convert.ToString(loDatatable.Rows[i]["DESCRIPTION"]);
+                            lcStocktype = System.Convert.ToString(loDatatable.Rows[i]["STOCKTYPE"]);
+                            lcStockcountry = System.Convert.ToString(loDatatable.Rows[i]["STOCKCOUNTRY"]);
                         }
 
-                        loDatatable.Rows[i]["GROUP2"] = lcTempCol1.Trim() + " " + lcTempCol2.Trim()+ " " + lcTempCol3.Trim()+ " " + lcTempCol4.Trim() + " ";
+                        loDatatable.Rows[i]["GROUP2"] = lcAcctcode.Trim() + " " + lcDescription.Trim()+ " " + lcStocktype.Trim()+ " " + lcStockcountry.Trim() + " ";
                     }
                 }
                 

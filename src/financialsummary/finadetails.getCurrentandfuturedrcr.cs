@@ -359,7 +359,7 @@ namespace financialsummary
                     {
                         loLdcommon.moDataadapter.SelectCommand.Parameters.Add(loParameter);
                     }
-                    int rowCount = loLdcommon.moDataadapter.Fill(sreturnTable);
+                    loLdcommon.moDataadapter.Fill(sreturnTable);
                     if (sreturnTable.Rows.Count == 0)
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -17,7 +17,6 @@ namespace financialsummary
             string lcExchangecode, lcBranchfilter, lcClientfamilyfilter;
             DataTable loDatatable;
             string lcBranchfilterstrings, lcWhere_RegionZone, lcZonefilterstrings, lcRegionfilterstrings;
-            int rowCount = 0;
 
             try
             {
@@ -421,7 +420,7 @@ namespace financialsummary
                 }
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSummaryqry, loLdcommon.gcConn);
-                rowCount = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 loLdcommon.gcErrormessage = "reg assessment done , Rows Retireved Count :" + loDatatable.Rows.Count;
                 if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                 return loDatatable;
