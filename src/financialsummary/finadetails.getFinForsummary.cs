@@ -25,7 +25,7 @@ namespace financialsummary
             {
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {
-                    loLdcommon.gcErrormessage = getSummaryText(1);
+                    loLdcommon.gcErrormessage = GetText(1);
                     return null;
                 }
 
@@ -48,9 +48,9 @@ namespace financialsummary
                 lcCondTran = string.Empty;
 
                 lcCondBil = "(trb.billdate >= '" + tdStartdate.ToString("dd/MMM/yyyy") + "' AND trb.billdate <= '" + tdCashBilldate.ToString("dd/MMM/yyyy") + "')";
-                lcCondTran = (tnIgnorefirmnumber == 0) ? "tr.firmnumber = '" + getSqlSafeValue(loLdcommon.gcFirmnumber) + "'" : "tr." + tcFirmfilter.Replace(getSummaryText(1033), "Firmnumber") + ")";
+                lcCondTran = (tnIgnorefirmnumber == 0) ? "tr.firmnumber = '" + EscapeQuotes(loLdcommon.gcFirmnumber) + "'" : "tr." + tcFirmfilter.Replace(GetText(1033), "Firmnumber") + ")";
 
-                lcTran_Table = getSummaryText(100298);
+                lcTran_Table = GetText(100298);
 
                 #region Region and  Zone Filter
                 lcCondition = "";
@@ -65,7 +65,7 @@ namespace financialsummary
                         lcCondition = "(";
                         for (lnCounter = 0; lnCounter <= loLdcommon.gaSubbranchho.Length - 1; lnCounter++)
                         {
-                            lcCondition = lcCondition + "( TRIM(customercode) = '" + getSqlSafeValue(loLdcommon.gaSubbranchho[lnCounter]) + "'";
+                            lcCondition = lcCondition + "( TRIM(customercode) = '" + EscapeQuotes(loLdcommon.gaSubbranchho[lnCounter]) + "'";
                             if ((lnCounter + 1) <= loLdcommon.gaSubbranchho.Length - 1)
                             {
                                 if (loLdcommon.gaSubbranchho[lnCounter + 1].Trim() != string.Empty)
@@ -87,7 +87,7 @@ namespace financialsummary
                             lcCondition = "(";
                             for (lnCounter = 0; lnCounter <= loLdcommon.gaSubbranchclient.Length - 1; lnCounter++)
                             {
-                                lcCondition = lcCondition + getSummaryText(100328) + getSqlSafeValue(loLdcommon.gaSubbranchclient[lnCounter]) + "'";
+                                lcCondition = lcCondition + GetText(100328) + EscapeQuotes(loLdcommon.gaSubbranchclient[lnCounter]) + "'";
                                 if ((lnCounter + 1) <= loLdcommon.gaSubbranchclient.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchclient[lnCounter + 1].Trim() != string.Empty)
@@ -106,7 +106,7 @@ namespace financialsummary
                     }
                     else
                     {
-                        lcCondition = " trim(CUSTOMERCODE) = '" + getSqlSafeValue(loLdcommon.gcBranchcode) + "'";
+                        lcCondition = " trim(CUSTOMERCODE) = '" + EscapeQuotes(loLdcommon.gcBranchcode) + "'";
                     }
 
                 }
@@ -120,111 +120,111 @@ namespace financialsummary
 
                 if (tnEntireregion == 1 && tnEntirezone == 1)
                 {
-                    lcOuterApply = getSummaryText(118035);
-                    lcRegTab = getSummaryText(100365);
+                    lcOuterApply = GetText(118035);
+                    lcRegTab = GetText(100365);
                 }
                 else if (tnEntirezone == 0 && tnEntireregion == 1)
                 {
-                    lcOuterApply = getSummaryText(118100);
-                    lcRegTab = getSummaryText(100420);
-                    lcInnJoin = getSummaryText(100630) + getSummaryText(100794) + getSummaryText(100984) + getSummaryText(101105);
-                    lcZoneFilter = " AND Zone_Id IN (" + tcZonefilter.Replace(getSummaryText(1033), "BRANCH_ID") + ")";
+                    lcOuterApply = GetText(118100);
+                    lcRegTab = GetText(100420);
+                    lcInnJoin = GetText(100630) + GetText(100794) + GetText(100984) + GetText(101105);
+                    lcZoneFilter = " AND Zone_Id IN (" + tcZonefilter.Replace(GetText(1033), "BRANCH_ID") + ")";
                 }
                 else if (tnEntirezone == 1 && tnEntireregion == 0)
                 {
-                    lcOuterApply = getSummaryText(118278);
-                    lcRegTab = getSummaryText(101210);
-                    lcInnJoin = getSummaryText(100630) + getSummaryText(100794);
-                    lcRegionFilter = " AND Region_Id IN (" + tcRegionfilter.Replace(getSummaryText(1033), "REGION_ID") + ")";
+                    lcOuterApply = GetText(118278);
+                    lcRegTab = GetText(101210);
+                    lcInnJoin = GetText(100630) + GetText(100794);
+                    lcRegionFilter = " AND Region_Id IN (" + tcRegionfilter.Replace(GetText(1033), "REGION_ID") + ")";
                 }
                 else
                 {
-                    lcOuterApply = getSummaryText(118414);
-                    lcRegTab = getSummaryText(100420);
-                    lcInnJoin = getSummaryText(100630) + getSummaryText(100794) + getSummaryText(100984) + getSummaryText(101105);
-                    lcZoneFilter = " AND Zone_Id IN (" + tcZonefilter.Replace(getSummaryText(1033), "BRANCH_ID") + ")";
-                    lcRegionFilter = " AND Region_Id IN (" + tcRegionfilter.Replace(getSummaryText(1033), "REGION_ID") + ")";
+                    lcOuterApply = GetText(118414);
+                    lcRegTab = GetText(100420);
+                    lcInnJoin = GetText(100630) + GetText(100794) + GetText(100984) + GetText(101105);
+                    lcZoneFilter = " AND Zone_Id IN (" + tcZonefilter.Replace(GetText(1033), "BRANCH_ID") + ")";
+                    lcRegionFilter = " AND Region_Id IN (" + tcRegionfilter.Replace(GetText(1033), "REGION_ID") + ")";
                 }
 
                 #endregion
 
                 loConsReportData = new DataTable();
 
-                lcSqlstring = getSummaryText(38303) + lcOuterApply;
-                lcSqlstring = lcSqlstring + getSummaryText(118592) + getSummaryText(118655) + getSummaryText(101606) + getSummaryText(101689) + getSummaryText(101770) + getSummaryText(101855);
-                lcSqlstring = lcSqlstring + getSummaryText(101940) + getSummaryText(102031) + getSummaryText(102122) + getSummaryText(102231) + getSummaryText(103564);
-                lcSqlstring = lcSqlstring + getSummaryText(118736) + lcTran_Table + getSummaryText(102504);
-                lcSqlstring = lcSqlstring + getSummaryText(118829) + tdStartdate.ToString("dd/MMM/yyyy") + getSummaryText(99452);
-                lcSqlstring = lcSqlstring + getSummaryText(103779) + getSummaryText(69018) + getSummaryText(69055) + getSummaryText(118916) + getSummaryText(103564);
-                lcSqlstring = lcSqlstring + getSummaryText(118736) + lcTran_Table + getSummaryText(102504);
-                lcSqlstring = lcSqlstring + getSummaryText(118829) + tdStartdate.ToString("dd/MMM/yyyy") + getSummaryText(99452);
-                lcSqlstring = lcSqlstring + getSummaryText(103901) + getSummaryText(69018) + getSummaryText(69055) + getSummaryText(118969) + getSummaryText(103564);
-                lcSqlstring = lcSqlstring + getSummaryText(103595) + lcTran_Table + getSummaryText(20409);
-                lcSqlstring = lcSqlstring + getSummaryText(103690) + tdStartdate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119022) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(99452);
-                lcSqlstring = lcSqlstring + getSummaryText(103779) + getSummaryText(69018) + getSummaryText(69055) + getSummaryText(119111) + getSummaryText(103564);
-                lcSqlstring = lcSqlstring + getSummaryText(103595) + lcTran_Table + getSummaryText(20409);
-                lcSqlstring = lcSqlstring + getSummaryText(103690) + tdStartdate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119022) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(99452);
-                lcSqlstring = lcSqlstring + getSummaryText(103901) + getSummaryText(69018) + getSummaryText(69055) + getSummaryText(119168) + getSummaryText(88483) + getSummaryText(102348);
+                lcSqlstring = GetText(38303) + lcOuterApply;
+                lcSqlstring = lcSqlstring + GetText(118592) + GetText(118655) + GetText(101606) + GetText(101689) + GetText(101770) + GetText(101855);
+                lcSqlstring = lcSqlstring + GetText(101940) + GetText(102031) + GetText(102122) + GetText(102231) + GetText(103564);
+                lcSqlstring = lcSqlstring + GetText(118736) + lcTran_Table + GetText(102504);
+                lcSqlstring = lcSqlstring + GetText(118829) + tdStartdate.ToString("dd/MMM/yyyy") + GetText(99452);
+                lcSqlstring = lcSqlstring + GetText(103779) + GetText(69018) + GetText(69055) + GetText(118916) + GetText(103564);
+                lcSqlstring = lcSqlstring + GetText(118736) + lcTran_Table + GetText(102504);
+                lcSqlstring = lcSqlstring + GetText(118829) + tdStartdate.ToString("dd/MMM/yyyy") + GetText(99452);
+                lcSqlstring = lcSqlstring + GetText(103901) + GetText(69018) + GetText(69055) + GetText(118969) + GetText(103564);
+                lcSqlstring = lcSqlstring + GetText(103595) + lcTran_Table + GetText(20409);
+                lcSqlstring = lcSqlstring + GetText(103690) + tdStartdate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119022) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(99452);
+                lcSqlstring = lcSqlstring + GetText(103779) + GetText(69018) + GetText(69055) + GetText(119111) + GetText(103564);
+                lcSqlstring = lcSqlstring + GetText(103595) + lcTran_Table + GetText(20409);
+                lcSqlstring = lcSqlstring + GetText(103690) + tdStartdate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119022) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(99452);
+                lcSqlstring = lcSqlstring + GetText(103901) + GetText(69018) + GetText(69055) + GetText(119168) + GetText(88483) + GetText(102348);
 
-                lcSqlstring = lcSqlstring + getSummaryText(119225) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(119330);
-                lcSqlstring = lcSqlstring + getSummaryText(119369) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119476) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119581);
-                lcSqlstring = lcSqlstring + getSummaryText(119785) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119476) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119890) + getSummaryText(102618) + getSummaryText(102731) + getSummaryText(120098) + getSummaryText(120155) + getSummaryText(62919);
+                lcSqlstring = lcSqlstring + GetText(119225) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(119330);
+                lcSqlstring = lcSqlstring + GetText(119369) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119476) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119581);
+                lcSqlstring = lcSqlstring + GetText(119785) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119476) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119890) + GetText(102618) + GetText(102731) + GetText(120098) + GetText(120155) + GetText(62919);
 
-                lcSqlstring = lcSqlstring + getSummaryText(120220) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(119330);
-                lcSqlstring = lcSqlstring + getSummaryText(120323) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(120428) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(120531);
-                lcSqlstring = lcSqlstring + getSummaryText(120733) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(120428) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(120836) + getSummaryText(62643) + getSummaryText(62754) + getSummaryText(62805) + getSummaryText(62964);
-                lcSqlstring = lcSqlstring + getSummaryText(63009) + getSummaryText(86434) + getSummaryText(121042) + getSummaryText(88483) + getSummaryText(102348);
+                lcSqlstring = lcSqlstring + GetText(120220) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(119330);
+                lcSqlstring = lcSqlstring + GetText(120323) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(120428) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(120531);
+                lcSqlstring = lcSqlstring + GetText(120733) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(120428) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(120836) + GetText(62643) + GetText(62754) + GetText(62805) + GetText(62964);
+                lcSqlstring = lcSqlstring + GetText(63009) + GetText(86434) + GetText(121042) + GetText(88483) + GetText(102348);
 
-                lcSqlstring = lcSqlstring + getSummaryText(119225) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(119330);
-                lcSqlstring = lcSqlstring + getSummaryText(119369) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119476) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119581);
-                lcSqlstring = lcSqlstring + getSummaryText(119785) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119476) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119890) + getSummaryText(102618) + getSummaryText(102731) + getSummaryText(120098) + getSummaryText(121089) + getSummaryText(121154);
+                lcSqlstring = lcSqlstring + GetText(119225) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(119330);
+                lcSqlstring = lcSqlstring + GetText(119369) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119476) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119581);
+                lcSqlstring = lcSqlstring + GetText(119785) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119476) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119890) + GetText(102618) + GetText(102731) + GetText(120098) + GetText(121089) + GetText(121154);
 
-                lcSqlstring = lcSqlstring + getSummaryText(121207) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(119330);
-                lcSqlstring = lcSqlstring + getSummaryText(121318) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(121431) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(121542);
-                lcSqlstring = lcSqlstring + getSummaryText(121752) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(121431) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(121863) + getSummaryText(122077) + getSummaryText(122196) + getSummaryText(122255) + getSummaryText(122318);
-                lcSqlstring = lcSqlstring + getSummaryText(86407) + getSummaryText(86434) + getSummaryText(122373) + getSummaryText(122418);
+                lcSqlstring = lcSqlstring + GetText(121207) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(119330);
+                lcSqlstring = lcSqlstring + GetText(121318) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(121431) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(121542);
+                lcSqlstring = lcSqlstring + GetText(121752) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(121431) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(121863) + GetText(122077) + GetText(122196) + GetText(122255) + GetText(122318);
+                lcSqlstring = lcSqlstring + GetText(86407) + GetText(86434) + GetText(122373) + GetText(122418);
 
-                lcSqlstring = lcSqlstring + getSummaryText(122447) + lcTran_Table + getSummaryText(20409);
-                lcSqlstring = lcSqlstring + getSummaryText(122540) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(122629) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(122720);
-                lcSqlstring = lcSqlstring + getSummaryText(122910) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119022) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(122999) + getSummaryText(103779) + getSummaryText(69284) + getSummaryText(69055) + getSummaryText(123191) + getSummaryText(122418);
+                lcSqlstring = lcSqlstring + GetText(122447) + lcTran_Table + GetText(20409);
+                lcSqlstring = lcSqlstring + GetText(122540) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(122629) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(122720);
+                lcSqlstring = lcSqlstring + GetText(122910) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119022) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(122999) + GetText(103779) + GetText(69284) + GetText(69055) + GetText(123191) + GetText(122418);
 
-                lcSqlstring = lcSqlstring + getSummaryText(122447) + lcTran_Table + getSummaryText(20409);
-                lcSqlstring = lcSqlstring + getSummaryText(122540) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119022) + tdCashBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(123246);
-                lcSqlstring = lcSqlstring + getSummaryText(123434) + tdEnddate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(119022) + tdFoBilldate.ToString("dd/MMM/yyyy") + getSummaryText(21953);
-                lcSqlstring = lcSqlstring + getSummaryText(122999) + getSummaryText(103901) + getSummaryText(69284) + getSummaryText(69055) + getSummaryText(123521);
+                lcSqlstring = lcSqlstring + GetText(122447) + lcTran_Table + GetText(20409);
+                lcSqlstring = lcSqlstring + GetText(122540) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119022) + tdCashBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(123246);
+                lcSqlstring = lcSqlstring + GetText(123434) + tdEnddate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(119022) + tdFoBilldate.ToString("dd/MMM/yyyy") + GetText(21953);
+                lcSqlstring = lcSqlstring + GetText(122999) + GetText(103901) + GetText(69284) + GetText(69055) + GetText(123521);
 
-                lcSqlstring = lcSqlstring + getSummaryText(123574) + lcRegTab;
-                lcSqlstring = lcSqlstring + getSummaryText(10809) + lcCondBil + " AND " + lcCondTran;
-                lcSqlstring = lcSqlstring + (string.IsNullOrEmpty(lcCondition) ? "" : " AND " + lcCondition) + tcMainstring + tcSubstring + getSummaryText(10832) + lcInnJoin;
-                lcSqlstring = lcSqlstring + getSummaryText(54532) + getSummaryText(92115);
-                lcSqlstring = lcSqlstring + getSummaryText(16957) + loLdcommon.gnFinancialyear + getSummaryText(10832);
-                lcSqlstring = lcSqlstring + lcZoneFilter + getSummaryText(10832) + lcRegionFilter;
-                lcSqlstring = lcSqlstring + getSummaryText(13742) + getSummaryText(62447) + getSummaryText(14037) + getSummaryText(63184);
+                lcSqlstring = lcSqlstring + GetText(123574) + lcRegTab;
+                lcSqlstring = lcSqlstring + GetText(10809) + lcCondBil + " AND " + lcCondTran;
+                lcSqlstring = lcSqlstring + (string.IsNullOrEmpty(lcCondition) ? "" : " AND " + lcCondition) + tcMainstring + tcSubstring + GetText(10832) + lcInnJoin;
+                lcSqlstring = lcSqlstring + GetText(54532) + GetText(92115);
+                lcSqlstring = lcSqlstring + GetText(16957) + loLdcommon.gnFinancialyear + GetText(10832);
+                lcSqlstring = lcSqlstring + lcZoneFilter + GetText(10832) + lcRegionFilter;
+                lcSqlstring = lcSqlstring + GetText(13742) + GetText(62447) + GetText(14037) + GetText(63184);
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstring, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loConsReportData);
@@ -254,17 +254,6 @@ namespace financialsummary
                 return null;
 
             }
-        }
-
-        private static string getSummaryText(int tnId)
-        {
-            return Resources.StringTable.Get(tnId);
-        }
-
-        private static string getSqlSafeValue(object toValue)
-        {
-            string lcValue = Convert.ToString(toValue);
-            return lcValue == null ? null : lcValue.Replace("'", "''");
         }
     }
 }
